@@ -1,0 +1,35 @@
+using System;
+
+namespace Ixneno
+{
+	public static class Utility
+	{
+		/// <summary>
+		/// Null or empty text yields 0; other text goes to Convert.ToInt32, so "abc" throws and
+		/// "3.5" is rejected.
+		/// </summary>
+		public static int StringToInt(string value)
+		{
+			if (string.IsNullOrEmpty(value))
+			{
+				return 0;
+			}
+
+			return Convert.ToInt32(value);
+		}
+
+		/// <summary>
+		/// Null or empty text yields 0; other text is parsed with the current culture.
+		/// </summary>
+		public static double StringToDouble(string value)
+		{
+			if (string.IsNullOrEmpty(value))
+			{
+				return 0;
+			}
+
+			return Convert.ToDouble(value);
+		}
+
+	}
+}
