@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Tellaza.Data.Models;
 using Ixneno.Common;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Xml.Serialization;
 using SQLite;
 using Ixneno;

@@ -12,7 +12,12 @@ namespace DrateRix.Activities.Database
     {
         public SQLiteConnection DbConnection()
         {
-            var dbFilename = "Tellaza.db";
+            return DbConnection("Tellaza.db");
+        }
+
+        public SQLiteConnection DbConnection(string DatabaseName)
+        {
+            var dbFilename = DatabaseName;
             // On Android, MyDocuments resolves to the app's private files directory.
             var docFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
             var path = Path.Combine(docFolder, dbFilename);
@@ -29,14 +34,12 @@ namespace DrateRix.Activities.Database
             return new SQLiteConnection(path, true);
         }
 
-        public SQLiteConnection DbConnection(string DatabaseName)
-        {
-            throw new System.NotImplementedException();
-        }
-
+        /// <summary>
+        /// The app group matters only on iOS; here the named file opens in the same folder.
+        /// </summary>
         public SQLiteConnection DbConnection(string DatabaseName, string AppGroup)
         {
-            throw new System.NotImplementedException();
+            return DbConnection(DatabaseName);
         }
     }
 }
