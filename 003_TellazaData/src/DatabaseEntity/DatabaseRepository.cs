@@ -178,8 +178,8 @@ namespace Tellaza.Data.DatabaseEntity
         }
 
         /// <summary>
-        /// InsertOrReplace with Id 0 inserts a new row; an existing Id replaces that whole row. The
-        /// result is true when at least one row was affected.
+        /// InsertOrReplace writes the Id too, so Id 0 creates or replaces the row with Id 0; an
+        /// existing Id replaces that whole row. The result is true when at least one row was affected.
         /// </summary>
         public bool SaveConfiguration(IConfiguration config)
         {

@@ -1,12 +1,35 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
 using Ixneno.Common;
 using Tellaza.Data.Models;
 
 namespace Tellaza.Data.Repository
 {
     /// <summary>
-    /// All behaviour comes from BaseRepository over User; this class adds none.
+    /// Web repository over User (BaseRepository). As ILoginRepository it signs in by finding the
+    /// user by email and password (null when none matches) and signs up by posting the user.
     /// </summary>
-    public class ConfigurationRepository:BaseRepository<User>,IConfigurationRepository
+    public class ConfigurationRepository:BaseRepository<User>,IConfigurationRepository,ILoginRepository
     {
+        public async Task<IUserModel> GetUserAsync(string email, string password)
+        {
+            var parameters = new Dictionary<string, string>();
+            parameters.Add("Email", WebUtility.UrlEncode(email));
+            parameters.Add("Password", WebUtility.UrlEncode(password));
+            var users = await FindAsync(parameters);
+            return users.FirstOrDefault();
+        }
+
+        public async Task<bool> SetUserAsyc(IUserModel user)
+        {
+            var parameters = new Dictionary<string, string>();
+            parameters.Add("Name", WebUtility.UrlEncode(user.Name));
+            parameters.Add("SurName", WebUtility.UrlEncode(user.SurName));
+            parameters.Add("Email", WebUtility.UrlEncode(user.Email));
+            parameters.Add("Password", WebUtility.UrlEncode(user.Password));
+            return await PostAsync(parameters);
+        }
     }
 }

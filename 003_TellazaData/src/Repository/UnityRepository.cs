@@ -46,10 +46,10 @@ namespace Tellaza.Data.Repository
         public static List<string> GetAllTemperatureUnit()
         {
             var result = new List<string>();
-            // \xB0 is the degree sign U+00B0, so the file itself holds only ASCII characters.
-            result.Add("\xB0C");
-            result.Add("\xB0K");
-            result.Add("\xB0F");
+            // \u00B0 is the degree sign, so the file itself holds only ASCII characters.
+            result.Add("\u00B0C");
+            result.Add("\u00B0K");
+            result.Add("\u00B0F");
             return result;
         }
 
