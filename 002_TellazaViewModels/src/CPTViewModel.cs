@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Views;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Ixneno.Common;
 using Tellaza.Data.Repository;
 using Splat;
@@ -89,7 +89,7 @@ namespace Tellaza.ViewModels
         public double GetStepLenght => _databaseRepository.GetConfigurationById(ConfigurationID).Lenght;
 
         public bool GetStatus => _databaseRepository.GetConfigurationById(ConfigurationID).Close;
-        public List<Data.Models.CPT> GetCpt => (List<Data.Models.CPT>) _databaseRepository.GetCPTByConfigurationId(ConfigurationID);
+        public List<Data.Models.CPT> GetCpt => _databaseRepository.GetCPTByConfigurationId(ConfigurationID).Cast<Data.Models.CPT>().ToList();
 
 
         
@@ -141,7 +141,7 @@ namespace Tellaza.ViewModels
             _databaseRepository = databaseRepository;
             
         }
-        public List<Data.Models.CPTElement>  GetAllCptElement() => (List<Data.Models.CPTElement>)_databaseRepository.GetAllCPTElement(CPTId);
+        public List<Data.Models.CPTElement>  GetAllCptElement() => _databaseRepository.GetAllCPTElement(CPTId).Cast<Data.Models.CPTElement>().ToList();
 
        /// <summary>
        /// Clearing _CPTId first forces CPTId to recompute, so a test with recorded elements rolls
@@ -171,8 +171,8 @@ namespace Tellaza.ViewModels
             {
                 ConfigurationId = ConfigurationID,
                 Id = CPTId,
-                Longitude = UnityRepository.StringToDouble(Longitudine),
-                Latitude = UnityRepository.StringToDouble(Latitudine)
+                Longitude = Ixneno.Utility.StringToDouble(Longitudine),
+                Latitude = Ixneno.Utility.StringToDouble(Latitudine)
             });
         }
 
@@ -184,16 +184,16 @@ namespace Tellaza.ViewModels
         {
             if (!string.IsNullOrEmpty(RP) && !string.IsNullOrEmpty(Rt) && !string.IsNullOrEmpty(RpRi))
             {
-                // Element ids are per test: count of existing elements plus one, e.g. three stored
-                // elements give id 4.
+                // Element ids are the table's key: count of all stored elements plus one, e.g. three
+                // stored elements give id 4.
                 _databaseRepository.SaveCPTElement(new Data.Models.CPTElement()
                 {
-                    Id = _databaseRepository.GetAllCPTElement(CPTId).Count + 1,
+                    Id = _databaseRepository.GetCPTElementCount() + 1,
                     CPTId = CPTId,
                     Lenght = Lenght,
-                    Rp = UnityRepository.StringToInt(RP),
-                    Rt = UnityRepository.StringToInt(Rt),
-                    RpRi = UnityRepository.StringToInt(RpRi)
+                    Rp = Ixneno.Utility.StringToInt(RP),
+                    Rt = Ixneno.Utility.StringToInt(Rt),
+                    RpRi = Ixneno.Utility.StringToInt(RpRi)
                 });
                 // Advances depth by the configured interval, e.g. 0.2 then 0.4 with an interval of
                 // 0.2.

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Views;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Ixneno.Common;
 using Tellaza.Data.Models;
 using Tellaza.Data.Repository;
@@ -69,9 +69,7 @@ namespace Tellaza.ViewModels
             var trials = _databseRepository.GetAllTrailsConfiguration();
             if (trials.Any())
             {
-                // The cast assumes the repository returns a List; any other collection type throws
-                // InvalidCastException here.
-                Trials = (List < Tellaza.Data.Models.Configuration >) trials;
+                Trials = trials.Cast<Tellaza.Data.Models.Configuration>().ToList();
                 Trials = Trials.Where(x => !x.Close).ToList();
             }
             else Trials = new List<Configuration>();

@@ -1,7 +1,7 @@
 namespace Tellaza.ViewModels
 {
     using System.Collections.Generic;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using Tellaza.Data.Models;
     using Acr.UserDialogs;
 

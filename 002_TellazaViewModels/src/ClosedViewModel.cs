@@ -1,7 +1,7 @@
 using Acr.UserDialogs;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Views;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Ixneno.Common;
 using Plugin.Geolocator;
 using System.Collections.Generic;
@@ -49,9 +49,7 @@ namespace Tellaza.ViewModels
         {
             get
             {
-                // The cast assumes the repository returns a List<CPT>; the same holds for DP and
-                // trench lists.
-                return (List<CPT>)_databaseRepository.GetCPTByConfigurationId(this.ConfigurationID);
+                return _databaseRepository.GetCPTByConfigurationId(this.ConfigurationID).Cast<CPT>().ToList();
             }
         }
 
@@ -59,14 +57,14 @@ namespace Tellaza.ViewModels
         {
             get
             {
-                return (List<DP>)_databaseRepository.GetDPByConfigurationId(this.ConfigurationID);
+                return _databaseRepository.GetDPByConfigurationId(this.ConfigurationID).Cast<DP>().ToList();
             }
         }
         public List<Trincea> GetTrincea
         {
             get
             {
-                return (List<Trincea>)_databaseRepository.GetTrinceaByConfigurationId(this.ConfigurationID);
+                return _databaseRepository.GetTrinceaByConfigurationId(this.ConfigurationID).Cast<Trincea>().ToList();
             }
         }
 

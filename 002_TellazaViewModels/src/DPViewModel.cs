@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Views;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Ixneno.Common;
 using Tellaza.Data.Repository;
 using Splat;
@@ -26,11 +26,7 @@ namespace Tellaza.ViewModels
         private double _lenght;
         private string _number;
 
-        /// <summary>
-        /// The cast assumes the repository returns a List; another collection type throws
-        /// InvalidCastException.
-        /// </summary>
-        public List<Data.Models.DPElement> GetAllDpElement() => (List<Data.Models.DPElement>)_databaseRepository.GetAllDPElement(DPId);
+        public List<Data.Models.DPElement> GetAllDpElement() => _databaseRepository.GetAllDPElement(DPId).Cast<Data.Models.DPElement>().ToList();
 
         private int _DPId;
         private int _configurationID;
@@ -80,7 +76,7 @@ namespace Tellaza.ViewModels
         public double GetStepLenght => _databaseRepository.GetConfigurationById(ConfigurationID).Lenght;
 
         public bool GetStatus => _databaseRepository.GetConfigurationById(ConfigurationID).Close;
-        public List<Data.Models.DP> GetDP => (List<Data.Models.DP>) _databaseRepository.GetDPByConfigurationId(ConfigurationID);
+        public List<Data.Models.DP> GetDP => _databaseRepository.GetDPByConfigurationId(ConfigurationID).Cast<Data.Models.DP>().ToList();
 
 
         
@@ -149,14 +145,14 @@ namespace Tellaza.ViewModels
         /// </summary>
         public void SaveLocation(string latitude, string longitude)
         {
-            Latitude = UnityRepository.StringToDouble(latitude);
-            Longitude = UnityRepository.StringToDouble(longitude);
+            Latitude = Ixneno.Utility.StringToDouble(latitude);
+            Longitude = Ixneno.Utility.StringToDouble(longitude);
             _databaseRepository.SaveDP(new Data.Models.DP
             {
                 ConfigurationId = ConfigurationID,
                 Id = DPId,
-                Longitude = UnityRepository.StringToDouble(longitude),
-                Latitude = UnityRepository.StringToDouble(latitude)
+                Longitude = Ixneno.Utility.StringToDouble(longitude),
+                Latitude = Ixneno.Utility.StringToDouble(latitude)
             });
         }
         /// <summary>
@@ -168,10 +164,10 @@ namespace Tellaza.ViewModels
             {
                 _databaseRepository.SaveDPElement(new Data.Models.DPElement()
                 {
-                    Id = _databaseRepository.GetAllDPElement(DPId).Count + 1,
+                    Id = _databaseRepository.GetDPElementCount() + 1,
                     DPId = DPId,
                     Lenght = Lenght,
-                    Number = UnityRepository.StringToInt(Number)
+                    Number = Ixneno.Utility.StringToInt(Number)
                 });
                 // Moves to the next depth step for the following reading.
                 Lenght += GetStep;

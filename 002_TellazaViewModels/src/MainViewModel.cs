@@ -56,7 +56,7 @@ namespace Tellaza.ViewModels
         {
             if(_settings.IsLoggedIn())
             {
-                _navigationService.NavigateTo(NameDefinitionViewController.OrderViewController);
+                _navigationService.NavigateTo(NameDefinitionViewController.PrivacyViewController);
             }
         }
         public async Task LoginAsync()

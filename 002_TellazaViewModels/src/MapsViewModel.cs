@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 namespace Tellaza.ViewModels
 {
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using Ixneno.Common;
     using Tellaza.Data.Models;
     using Acr.UserDialogs;
@@ -32,15 +32,12 @@ namespace Tellaza.ViewModels
         }
 
         /// <summary>
-        /// Never returns null. An empty result becomes a new empty list. A non-empty result must be
-        /// a List&lt;Configuration&gt; at runtime, or the cast throws InvalidCastException.
+        /// Never returns null. An empty result becomes a new empty list.
         /// </summary>
         public List<Configuration> GetAllTrails()
         {
             var trails = _databseRepository.GetAllTrailsConfiguration();
-            // Going through object allows a direct cast from the repository's declared type. It
-            // only succeeds when the runtime object really is a List<Configuration>.
-            return trails.Any() ? (List<Configuration>) (object) trails : new List<Configuration>();
+            return trails.Any() ? trails.Cast<Configuration>().ToList() : new List<Configuration>();
         }
 
         /// <summary>
@@ -52,13 +49,9 @@ namespace Tellaza.ViewModels
             _userDialogs.Alert(String.Format("{0} - {1}", config.Date.ToString("d"), config.Buyer), config.TrialType);
         }
 
-        /// <summary>
-        /// The search result is cast to List&lt;Configuration&gt; with no empty-list fallback,
-        /// unlike GetAllTrails.
-        /// </summary>
         public List<Configuration> FindTrials(string text)
         {
-            return (List<Configuration>) (object) _databseRepository.FindTrailsConfiguration(text);
+            return _databseRepository.FindTrailsConfiguration(text).Cast<Configuration>().ToList();
         }
 
         /// <summary>
@@ -272,10 +265,10 @@ namespace Tellaza.ViewModels
                         {
                             datas.Add(new object[] {
                                 element.Lenght,
-                                element.Percentage,
+                                element.VaneShear,
                                 element.Pression,
                                 element.Stratum,
-                                element.Comments
+                                element.Note
                             });
                         }
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Views;
 using Ixneno.Common;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Acr.UserDialogs;
 
 namespace Tellaza.ViewModels

@@ -1,7 +1,7 @@
 using Acr.UserDialogs;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Views;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Ixneno.Common;
 using Tellaza.Data.Models;
 using Tellaza.Data.Repository;
@@ -102,17 +102,13 @@ namespace Tellaza.ViewModels
             }
         }
 
-        /// <summary>
-        /// The direct cast requires the repository to return a List&lt;TrinceaElement&gt; instance;
-        /// any other IEnumerable throws InvalidCastException.
-        /// </summary>
-        public List<TrinceaElement> GetAllTrinceaElement() => (List<TrinceaElement>)_databaseRepository.GetAllTrinceaElement(TrinceaId);
+        public List<TrinceaElement> GetAllTrinceaElement() => _databaseRepository.GetAllTrinceaElement(TrinceaId).Cast<TrinceaElement>().ToList();
 
         public List<Trincea> GetTrincea
         {
             get
             {
-                return (List<Trincea>)_databaseRepository.GetTrinceaByConfigurationId(this.ConfigurationID);
+                return _databaseRepository.GetTrinceaByConfigurationId(this.ConfigurationID).Cast<Trincea>().ToList();
             }
         }
         public int ConfigurationID
@@ -174,8 +170,8 @@ namespace Tellaza.ViewModels
             {
                 ConfigurationId = ConfigurationID,
                 Id = TrinceaId,
-                Longitude = UnityRepository.StringToDouble(Longitudine),
-                Latitude = UnityRepository.StringToDouble(Latitudine)
+                Longitude = Ixneno.Utility.StringToDouble(Longitudine),
+                Latitude = Ixneno.Utility.StringToDouble(Latitudine)
             });
         }
         public void SaveThisTrincea()
@@ -210,13 +206,13 @@ namespace Tellaza.ViewModels
             {
                 _databaseRepository.SaveTrinceaElement(new TrinceaElement()
                 {
-                    Id = _databaseRepository.GetAllTrinceaElement(TrinceaId).Count+1,
+                    Id = _databaseRepository.GetTrinceaElementCount()+1,
                     TrinceaId = TrinceaId,
-                    Lenght = UnityRepository.StringToDouble(Lenght),
-                    Percentage = UnityRepository.StringToInt(Percentage),
-                    Pression = UnityRepository.StringToDouble(Pression),
+                    Lenght = Ixneno.Utility.StringToDouble(Lenght),
+                    VaneShear = Ixneno.Utility.StringToInt(Percentage),
+                    Pression = Ixneno.Utility.StringToDouble(Pression),
                     Stratum = Stratum,
-                    Comments = Comment
+                    Note = Comment
                 });
 
                 // The fields are cleared only after a save, so a rejected entry keeps what the

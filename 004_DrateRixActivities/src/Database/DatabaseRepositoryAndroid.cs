@@ -112,6 +112,21 @@ namespace DrateRix.Activities.Database
             return new List<ICPTElement>(_db.Table<CPTElement>().Where(x => x.CPTId == id).ToList());
         }
 
+        public int GetDPElementCount()
+        {
+            return _db.Table<DPElement>().Count();
+        }
+
+        public int GetCPTElementCount()
+        {
+            return _db.Table<CPTElement>().Count();
+        }
+
+        public int GetTrinceaElementCount()
+        {
+            return _db.Table<TrinceaElement>().Count();
+        }
+
         public IDP GetLastDP()
         {
             return _db.Table<DP>().Last();

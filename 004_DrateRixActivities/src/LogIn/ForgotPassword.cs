@@ -9,8 +9,6 @@ using Android.Widget;
 using Android.Support.V7.App;
 using Android.Support.V7.Widget;
 using Ixneno.Common;
-using PCLStorage;
-using Plugin.CurrentActivity;
 
 namespace DrateRix.Activities.LogIn
 {

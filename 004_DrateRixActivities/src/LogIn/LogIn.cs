@@ -6,10 +6,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 
-using PCLStorage;
-
-using Splat;
-
 using ListView = Android.Widget.ListView;
 using Orientation = Android.Widget.Orientation;
 

@@ -23,6 +23,7 @@ using Toolbar = Android.Support.V7.Widget.Toolbar;
 
 namespace DrateRix.Activities.TestsList
 {
+    using MainActivity = global::DrateRix.MainActivity;
     /// <summary>
     /// Portrait only. Rotation would recreate the activity, and the form state is not saved across
     /// recreation.
@@ -522,8 +523,8 @@ namespace DrateRix.Activities.TestsList
             config.DepthStratum = GeneralFunctions.StringToDouble(_profonditaEditText.Text);
             config.DepthStratumUnit = _spProfonditaUnit.Text;
             config.Note = _noteEditText.Text;
-            // The calibration date saved is the one last chosen in the system date picker during
-            // this session.
+            // The calibration date saved is the stored one, or the one chosen since in the system
+            // date picker.
             config.CalibrationDate = DataTimePicker;
             config.Date = _dateTime;
 
@@ -651,8 +652,10 @@ namespace DrateRix.Activities.TestsList
             _meteoEditText.Text = trail.Weather;
             _profonditaEditText.Text = trail.DepthStratum.ToString(CultureInfo.InvariantCulture);
             _noteEditText.Text = trail.Note;
-            // Shown in the same dd/MM/yyyy form that the date picker writes.
-            _etDataTaratura.Text = trail.Date.ToString("dd/MM/yyyy");
+            // Shown in the same dd/MM/yyyy form that the date picker writes, and kept for the next
+            // save.
+            DataTimePicker = trail.CalibrationDate;
+            _etDataTaratura.Text = trail.CalibrationDate.ToString("dd/MM/yyyy");
 
             // A closed configuration is shown read-only.
             if (_isClosed) { DisableAllElements(); }

@@ -29,6 +29,7 @@ namespace DrateRix.Activities.TestsList
 	using DrateRix.Activities.Interface;
 
 	using AlertDialog = Android.App.AlertDialog;
+	using MainActivity = global::DrateRix.MainActivity;
 	using Toolbar = Android.Support.V7.Widget.Toolbar;
 	using Uri = Android.Net.Uri;
 
@@ -105,7 +106,7 @@ namespace DrateRix.Activities.TestsList
 			// This sets the add button's starting state before any text changes arrive.
 			_buttonVisibility.CptAddToListViewButton(_etRp.Text, _etRppi.Text, _etRt.Text, _addToListView);
 
-			var configId = MainActivity.DaUtil.GetLastConfiguration().Id;
+			var configId = _configId != 0 ? _configId : MainActivity.DaUtil.GetLastConfiguration().Id;
 
 			var cpt = new CPT { ConfigurationId = configId };
 			// A CPT row is created as the screen opens, so later GetLastCPT calls resolve to this
@@ -207,7 +208,7 @@ namespace DrateRix.Activities.TestsList
 
 			newTestButton.Click += (a, b) =>
 							{
-							var configId = MainActivity.DaUtil.GetLastConfiguration().Id;
+							var configId = _configId != 0 ? _configId : MainActivity.DaUtil.GetLastConfiguration().Id;
 
 							var cpt1 = new CPT();
 							cpt1.ConfigurationId = configId;
@@ -514,10 +515,10 @@ namespace DrateRix.Activities.TestsList
 							double longt = GeneralFunctions.StringToDouble(txtLong.Text);
 
 							_menu.GetItem(0).SetIcon(ContextCompat.GetDrawable(this, Resource.Drawable.note_pink));
-							var configId = MainActivity.DaUtil.GetLastConfiguration().Id;
+							var configId = _configId != 0 ? _configId : MainActivity.DaUtil.GetLastConfiguration().Id;
 							var cptId = MainActivity.DaUtil.GetLastCPT().Id;
 
-							// The coordinates go onto the latest CPT of the latest configuration.
+							// The coordinates go onto the latest CPT, under this screen's configuration.
 							MainActivity.DaUtil.UpdateCpt(new CPT { ConfigurationId = configId, Id = cptId, Latitude = lat, Longitude = longt });
 						};
 

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 
 namespace DrateRix.Activities.TestsList
 {
+    using MainActivity = global::DrateRix.MainActivity;
     public class ExportCsvFile
     {
         /// <summary>

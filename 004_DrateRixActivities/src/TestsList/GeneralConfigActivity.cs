@@ -31,6 +31,7 @@ using System.Threading.Tasks;
 
 namespace DrateRix.Activities.TestsList
 {
+    using MainActivity = global::DrateRix.MainActivity;
     [Activity(Label = "", ScreenOrientation = ScreenOrientation.Portrait, Theme = "@style/AppTheme")]
     public class GeneralConfigActivity : AppCompatActivity, ILocationCoordinates, View.IOnClickListener
     {
@@ -344,7 +345,7 @@ namespace DrateRix.Activities.TestsList
             _tipoNormaAutoCompleteTextView.Text = configuration.Regulation;
             _marcaAutoCompleteTextView.Text = configuration.EquipmentBrand;
             _tipoPuntaEditText.Text = configuration.TipType;
-            // The tip area unit is fixed and is not saved with the configuration. This overwrites
+            // The tip area unit is fixed and is saved as TipAreaUnit. This overwrites
             // the "Cmq" set in Inizialize with "cmq".
             _spAreaPuntaUnit.Text = "cmq";
             _angoloEditText.Text = configuration.TipAngle.ToString(CultureInfo.InvariantCulture);
@@ -362,9 +363,10 @@ namespace DrateRix.Activities.TestsList
             _meteoEditText.Text = configuration.Weather;
             _profonditaEditText.Text = configuration.DepthStratum.ToString(CultureInfo.InvariantCulture);
             _noteEditText.Text = configuration.Note;
-            // Date, not CalibrationDate, is shown in the calibration field. Picking a new date
-            // changes only the text and DataTimePicker.
-            _etDataTaratura.Text = configuration.Date.ToString("dd/MM/yyyy");
+            // The stored calibration date is shown and kept for the next save. Picking a new date
+            // changes the text and DataTimePicker.
+            DataTimePicker = configuration.CalibrationDate;
+            _etDataTaratura.Text = configuration.CalibrationDate.ToString("dd/MM/yyyy");
 
             // Fields are filled first and disabled after, so a closed configuration still shows
             // every value.
@@ -694,6 +696,8 @@ namespace DrateRix.Activities.TestsList
             configuration.EquipmentType = _macchinAutoCompleteTextView.Text;
             configuration.EquipmentBrand = _marcaAutoCompleteTextView.Text;
             configuration.TipType = _tipoPuntaEditText.Text;
+            configuration.TipArea = GeneralFunctions.StringToDouble(_tipoPuntaEditText.Text);
+            configuration.TipAreaUnit = _spAreaPuntaUnit.Text;
             configuration.TipAngle = GeneralFunctions.StringToDouble(_angoloEditText.Text);
             configuration.Lenght = GeneralFunctions.StringToDouble(_lunghezzaAstaEditText.Text);
             configuration.LenghtUnit = _spLunghezzaUnit.Text;
@@ -716,9 +720,7 @@ namespace DrateRix.Activities.TestsList
             configuration.DepthStratumUnit = _spProfonditaUnit.Text;
             configuration.Note = _noteEditText.Text;
 
-            // DataTimePicker is set only by OnDateSet. If no date was picked on this screen, it
-            // still holds default(DateTime) and that value is written. The date that SetValues
-            // showed in the field is not parsed back.
+            // DataTimePicker holds the date SetValues loaded, or the one picked since in OnDateSet.
             configuration.CalibrationDate = DataTimePicker;
 
             configuration.Date = _dateTime;
@@ -755,6 +757,8 @@ namespace DrateRix.Activities.TestsList
                 EquipmentType = _macchinAutoCompleteTextView.Text,
                 EquipmentBrand = _marcaAutoCompleteTextView.Text,
                 TipType = _tipoPuntaEditText.Text,
+                TipArea = GeneralFunctions.StringToDouble(_tipoPuntaEditText.Text),
+                TipAreaUnit = _spAreaPuntaUnit.Text,
                 TipAngle = GeneralFunctions.StringToDouble(_angoloEditText.Text),
                 Lenght = GeneralFunctions.StringToDouble(_lunghezzaAstaEditText.Text),
                 LenghtUnit = _spLunghezzaUnit.Text,

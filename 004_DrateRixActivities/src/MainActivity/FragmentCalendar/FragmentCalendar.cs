@@ -14,7 +14,7 @@ using Android.Views;
 using Android.Widget;
 using DrateRix.Activities.MainActivity.FragmentTestList;
 using DrateRix.Activities.TestsList;
-using DrateRix.MainActivity;
+using static DrateRix.MainActivity;
 using Square.TimesSquare;
 
 namespace DrateRix.Activities.MainActivity.FragmentCalendar

@@ -13,7 +13,7 @@ using Android.Views;
 using Android.Widget;
 using Ixneno.Common;
 using DrateRix.Activities.TestsList;
-using DrateRix.MainActivity;
+using static DrateRix.MainActivity;
 
 namespace DrateRix.Activities.MainActivity.FragmentTestList
 {
