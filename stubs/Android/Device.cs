@@ -404,6 +404,8 @@ namespace Android.Host
                     }
                     activity.CurrentFocus = field;
                     string text = words.Length > 2 ? words[2] : "";
+                    // Typing hides the field's error, as on Android, unless a text listener sets one again.
+                    field.Error = null;
                     if (field is AutoCompleteTextView autoComplete)
                         autoComplete.Type(text);
                     else

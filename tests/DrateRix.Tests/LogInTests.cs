@@ -12,5 +12,17 @@ namespace DrateRix.Tests
             Play("back");
             Assert.Null(Device.Top);
         }
+
+        [Theory]
+        [InlineData("forgetPassword", "ForgotPassword")]
+        [InlineData("createAccount", "Register")]
+        public void SignInTextsOpenTheirScreenAndUpReturns(string text, string screen)
+        {
+            Assert.Equal("LogIn", Device.Top.GetType().Name);
+            Play("tap " + text);
+            Assert.Equal(screen, Device.Top.GetType().Name);
+            Play("up");
+            Assert.Equal("LogIn", Device.Top.GetType().Name);
+        }
     }
 }

@@ -79,9 +79,9 @@ namespace DrateRix.Activities.TestsList
 			_buttonVisibility.ButtonNextVisibility(_elementPosition, _cptId.Count, _nextButton);
 			_buttonVisibility.ButtonBackVisibility(_elementPosition, _backButton);
 		}
-		private void OnClick(object sender, System.EventArgs eventArgs)
+		private async void OnClick(object sender, System.EventArgs eventArgs)
 		{
-			GeneralFunctions.OpenWebPage(this);
+			await new ExportCsvFile().ExportTrialAsync(_configurationItemLista, this, ",");
 		}
 		private void NextButtonOnClick(object sender, System.EventArgs eventArgs)
 		{

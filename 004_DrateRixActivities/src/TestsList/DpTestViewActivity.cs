@@ -69,9 +69,9 @@ namespace DrateRix.Activities.TestsList
 			// The count used here comes from the list loaded by PopolateDpView above.
 			_buttonVisibility.ButtonNextVisibility(_elementPosition, _dpId.Count, _nextButton);
 		}
-		private void OnClick(object sender, System.EventArgs eventArgs)
+		private async void OnClick(object sender, System.EventArgs eventArgs)
 		{
-			GeneralFunctions.OpenWebPage(this);
+			await new ExportCsvFile().ExportTrialAsync(_configurationItemLista, this, ",");
 		}
 		private void NextButtonOnClick(object sender, System.EventArgs eventArgs)
 		{

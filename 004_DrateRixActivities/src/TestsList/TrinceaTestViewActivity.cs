@@ -66,9 +66,9 @@ namespace DrateRix.Activities.TestsList
 			_buttonVisibility.ButtonBackVisibility(_elementPosition, _backButton);
 			_buttonVisibility.ButtonNextVisibility(_elementPosition, _trincee.Count, _nextButton);
 		}
-		private void OnClick(object sender, System.EventArgs eventArgs)
+		private async void OnClick(object sender, System.EventArgs eventArgs)
 		{
-			GeneralFunctions.OpenWebPage(this);
+			await new ExportCsvFile().ExportTrialAsync(DrateRix.MainActivity.DaUtil.GetConfigurationById(_configId), this, ",");
 		}
 		private void NextButtonOnClick(object sender, System.EventArgs eventArgs)
 		{

@@ -199,7 +199,7 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
                 _noEventsImageView.Visibility = ViewStates.Visible;
             }
 
-            _testList = DaUtil.GetGetAllTrailsConfiguration().Where(x => !x.Close && x.Date == _getEventDateTime).ToList();
+            _testList = DaUtil.GetGetAllTrailsConfiguration().Where(x => !x.Close && x.Date.Date == _getEventDateTime).ToList();
 
             _adapter = new CalendarListViewAdapter(Activity, _testList);
             _eventListView.Adapter = _adapter;

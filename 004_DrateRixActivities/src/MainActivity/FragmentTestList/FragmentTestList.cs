@@ -54,6 +54,7 @@ namespace DrateRix.Activities.MainActivity.FragmentTestList
                     .OrderByDescending(x => x.Date).ToList();
                 _adapter = new TestListAdapter(Activity, _testList);
                 _list.Adapter = _adapter;
+                _list.SetMultiChoiceModeListener(new ModeCallBack(this, _adapter, _testList));
                 refresher.Refreshing = false;
             };
 
