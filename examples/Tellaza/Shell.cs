@@ -78,6 +78,16 @@ namespace Tellaza.Example
                 { NameDefinitionViewController.TrinceaEsplorativaViewController, () => locator.Trincea },
                 { NameDefinitionViewController.ClosedViewController, () => locator.Closed },
             };
+            // A recording page or the closed page starts its shared view model as on a first
+            // opening: the configuration and run ids (0 is "read again") and the depth are reset.
+            var opened = new Dictionary<string, Action>
+            {
+                { NameDefinitionViewController.CptViewController, () => { locator.CPT.ConfigurationID = locator.CPT.CPTId = 0; locator.CPT.Lenght = 0; } },
+                { NameDefinitionViewController.DPViewController, () => { locator.DP.ConfigurationID = locator.DP.DPId = 0; locator.DP.Lenght = 0; } },
+                { NameDefinitionViewController.TrinceaEsplorativaViewController, () => { locator.Trincea.ConfigurationID = locator.Trincea.TrinceaId = 0; locator.Trincea.Lenght = null; } },
+                { NameDefinitionViewController.ClosedViewController, () => locator.Closed.ConfigurationID = locator.Closed.CPTId = locator.Closed.DPId = locator.Closed.TrinceaId = 0 },
+            };
+            shell.Navigation.Navigated += () => { if (opened.TryGetValue(shell.Navigation.CurrentPageKey, out var open)) open(); };
             // The views refresh when a view model reports a reset or a saved file.
             EventHandler<DataChangedEventArgs> changed = (sender, e) => output.WriteLine($"CHANGED {sender.GetType().Name} {e.ChangedValue}");
             locator.CPT.ChangedValue += changed;

@@ -102,8 +102,11 @@ namespace Tellaza.ViewModels.Tests
         }
 
         [Fact]
-        public async Task ClosedSeriesShowsEachRunsPositionOrTheConfigurations()
+        public async Task EachSeriesRecordsItsOwnRunsAndTheClosedPageShowsEachRunsPositionOrTheConfigurations()
         {
+            // A first series, played through the host: recording pages reopen as new.
+            Run("vm Trials", $"call NavigateTo CPT {DateTime.Today:yyyy-MM-dd}", "call Save", "call SaveLocation 44.5 11.3",
+                "set RP 7", "set RpRi 7", "set Rt 7", "call SaveCPTElement", "call SaveCPT", "choose 2");
             Vm.Trials.NavigateTo("CPT", DateTime.Today);
             Vm.Settings.SetLocation("45.46", "9.19", "0");
             Vm.Settings.Save();
@@ -111,18 +114,19 @@ namespace Tellaza.ViewModels.Tests
             cpt.SaveLocation("45.5", "9.3");
             cpt.RP = cpt.RpRi = cpt.Rt = "1";
             cpt.SaveCPTElement();
+            Assert.Equal((44.5, 7, 0.0, 1), (Db.GetCPTByConfigurationId(1).Single().Latitude, Db.GetAllCPTElement(1).Single().Rp, Db.GetAllCPTElement(2).Single().Lenght, Db.GetAllCPTElement(2).Single().Rp));
             await cpt.SaveCPT();
             Run("choose 1");
             await cpt.SaveCPT();
             Run("choose 2");
-            Vm.Maps.NavigateTo(Vm.Maps.GetAllTrails()[0]);
+            Vm.Maps.NavigateTo(Vm.Maps.GetAllTrails()[1]);
             Vm.Settings.Save();
             var closed = Vm.Closed;
             Assert.Equal((2, 0, 0), (closed.GetCpt.Count, closed.GetDP.Count, closed.GetTrincea.Count));
-            closed.CPTId = 1;
-            Assert.Equal(("45.5", "9.3", 1), (closed.GetCPTLatitude(), closed.GetCPTLongitude(), cpt.CPTId));
             closed.CPTId = 2;
-            Assert.Equal(("45.46", "9.19", 2), (closed.GetCPTLatitude(), closed.GetCPTLongitude(), cpt.CPTId));
+            Assert.Equal(("45.5", "9.3", 2), (closed.GetCPTLatitude(), closed.GetCPTLongitude(), cpt.CPTId));
+            closed.CPTId = 3;
+            Assert.Equal(("45.46", "9.19", 3), (closed.GetCPTLatitude(), closed.GetCPTLongitude(), cpt.CPTId));
             closed.DPId = 3;
             closed.TrinceaId = 4;
             Assert.Equal((3, 4), (Vm.DP.DPId, Vm.Trincea.TrinceaId));
