@@ -159,8 +159,6 @@ namespace Android.Content
     {
         ISharedPreferencesEditor PutString(string key, string value);
 
-        ISharedPreferencesEditor Remove(string key);
-
         void Apply();
     }
 
@@ -186,22 +184,11 @@ namespace Android.Content
             return this;
         }
 
-        public ISharedPreferencesEditor Remove(string key)
-        {
-            _changes[key] = null;
-            return this;
-        }
-
         public void Apply()
         {
             var values = Read();
             foreach (var change in _changes)
-            {
-                if (change.Value == null)
-                    values.Remove(change.Key);
-                else
-                    values[change.Key] = change.Value;
-            }
+                values[change.Key] = change.Value;
             File.WriteAllLines(_file, values.Select(v => v.Key + "=" + v.Value));
             _changes.Clear();
         }

@@ -8,8 +8,9 @@ using Xunit;
 namespace DrateRix.Tests
 {
     /// <summary>
-    /// Each test starts the app on a new device; all share one data folder, because the app keeps
-    /// one static database connection (MainActivity.DaUtil) for the whole process.
+    /// Each test starts the app on a new device, with no preferences; all share one data folder,
+    /// because the app keeps one static database connection (MainActivity.DaUtil) for the whole
+    /// process.
     /// </summary>
     public abstract class DeviceTest
     {
@@ -23,6 +24,8 @@ namespace DrateRix.Tests
 
         protected DeviceTest()
         {
+            foreach (var preferences in Directory.GetFiles(Home, "*_preferences.txt", SearchOption.AllDirectories))
+                File.Delete(preferences);
             Device = new Device(typeof(DrateRix.Resource).Assembly, TextWriter.Null);
             Device.Start();
         }

@@ -41,12 +41,11 @@ namespace DrateRix.Tests
         [Theory]
         [InlineData("1", "explore_list")]
         [InlineData("2", "calendar_view")]
-        public void StartPageChoosesTheTabOnce(string startPage, string view)
+        public void StartPageChoosesTheTab(string startPage, string view)
         {
             PreferenceManager.GetDefaultSharedPreferences(Device.Top).Edit().PutString("startPage", startPage).Apply();
             Play("tap loginButtonLog");
             Assert.NotNull(Device.FindView(view));
-            Assert.Null(PreferenceManager.GetDefaultSharedPreferences(Device.Top).GetString("startPage", null));
         }
 
         [Theory]
