@@ -35,16 +35,16 @@ namespace Ixneno.Example
             var repository = new ConfigurationRepository();
 
             Console.WriteLine("post (form): " + await repository.PostAsync(new Dictionary<string, string> { { "Name", "Mario" }, { "SurName", "Rossi" }, { "Email", "mario@example.it" }, { "Password", "segreta" } }));
-            await rest.SaveTodoItemAsync(new User { Name = "Anna", SurName = "Verdi", Email = "anna@example.it", Password = "chiave" }, string.Empty, true);
+            Console.WriteLine("post (json): " + await rest.SaveTodoItemAsync(new User { Name = "Anna", SurName = "Verdi", Email = "anna@example.it", Password = "chiave" }, string.Empty, true));
             Console.WriteLine("list: " + JsonConvert.SerializeObject(await rest.GetAllAsync()));
             var found = await repository.FindAsync(new Dictionary<string, string> { { "Email", "anna@example.it" } });
             Console.WriteLine("find: " + JsonConvert.SerializeObject(found));
             var user = await rest.GetByIdAsyc(int.Parse(found[0].Id));
             Console.WriteLine("get by id: " + JsonConvert.SerializeObject(user));
             user.SurName = "Bianchi";
-            await rest.SaveTodoItemAsync(user, user.Id, false);
+            Console.WriteLine("put: " + await rest.SaveTodoItemAsync(user, user.Id, false));
             Console.WriteLine("after put: " + JsonConvert.SerializeObject(await repository.GetByIdAsycAsync(int.Parse(user.Id))));
-            await rest.DeleteTodoItemAsync(user.Id);
+            Console.WriteLine("delete: " + await rest.DeleteTodoItemAsync(user.Id));
             Console.WriteLine("after delete: " + JsonConvert.SerializeObject(await repository.GetAllAsync()));
             Console.WriteLine("sign in: " + JsonConvert.SerializeObject(await repository.GetUserAsync("mario@example.it", "segreta")));
         }

@@ -59,17 +59,21 @@ namespace Ixneno.WebService.Tests
         public async Task RestServicePostsFindsGetsPutsAndDeletes()
         {
             var rest = new UserRestService(_service.Url);
-            await rest.SaveTodoItemAsync(new User { Name = "Anna", Email = "anna@example.it" }, string.Empty, true);
+            Assert.True(await rest.SaveTodoItemAsync(new User { Name = "Anna", Email = "anna@example.it" }, string.Empty, true));
             var anna = (await rest.FindAsync("?Email=anna@example.it")).Single();
             Assert.Contains(await rest.GetAllAsync(), u => u.Id == anna.Id);
 
             anna.SurName = "Bianchi";
-            await rest.SaveTodoItemAsync(anna, anna.Id, false);
+            Assert.True(await rest.SaveTodoItemAsync(anna, anna.Id, false));
             Assert.Equal("Bianchi", (await rest.GetByIdAsyc(int.Parse(anna.Id))).SurName);
 
-            await rest.DeleteTodoItemAsync(anna.Id);
+            Assert.True(await rest.DeleteTodoItemAsync(anna.Id));
             Assert.Empty(await rest.FindAsync("?Email=anna@example.it"));
-            await Assert.ThrowsAsync<InvalidOperationException>(() => rest.GetByIdAsyc(int.Parse(anna.Id)));
+            Assert.Null(await rest.GetByIdAsyc(int.Parse(anna.Id)));
+
+            // The service no longer has her, so a second put or delete is refused.
+            Assert.False(await rest.SaveTodoItemAsync(anna, anna.Id, false));
+            Assert.False(await rest.DeleteTodoItemAsync(anna.Id));
         }
 
         [Fact]

@@ -13,10 +13,11 @@ namespace Ixneno.WebService
         Task<IList<T>> GetAllAsync();
         Task<T> GetByIdAsyc(int id);
         Task<IList<T>> FindAsync(string parameter);
-        Task DeleteTodoItemAsync(string id);
+        Task<bool> DeleteTodoItemAsync(string id);
         /// <summary>
-        /// isNewItem selects POST when true and PUT when false.
+        /// isNewItem selects POST when true and PUT when false. The result tells whether the
+        /// service took it.
         /// </summary>
-        Task SaveTodoItemAsync(T item, string id, bool isNewItem);
+        Task<bool> SaveTodoItemAsync(T item, string id, bool isNewItem);
     }
 }

@@ -93,12 +93,11 @@ namespace Ixneno.WebService
             catch (Exception ex)
             {
             }
-            // First on an empty list throws InvalidOperationException, so a failed fetch surfaces
-            // as an exception, not a default value.
-            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(new List<T>().First()));
+            // A failed fetch gives the default value, null for a class.
+            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(new List<T>().FirstOrDefault()));
         }
 
-        public async Task SaveTodoItemAsync(T item,string id,bool isNewItem = false)
+        public async Task<bool> SaveTodoItemAsync(T item,string id,bool isNewItem = false)
         {
 
             try
@@ -120,18 +119,18 @@ namespace Ixneno.WebService
                     response = await client.PutAsync(uri, content);
                 }
 
-                // The status is read but not returned. Callers cannot tell whether the save
-                // worked.
+                // True only for a success status; a failed request gives false below.
                 bool _return = response.IsSuccessStatusCode;
-
+                return _return;
 
             }
             catch (Exception ex)
             {
             }
+            return false;
         }
 
-        public async Task DeleteTodoItemAsync(string id)
+        public async Task<bool> DeleteTodoItemAsync(string id)
         {
            
 
@@ -139,12 +138,14 @@ namespace Ixneno.WebService
             {
                 var uri = new Uri(string.Format(string.Format("{0}/{1}", BaseUrl, WebServiceMethod), id));
                 var response = await client.DeleteAsync(uri);
-                // Failures here are not reported to the caller.
+                // A failure status or a failed request gives false.
                 bool _return = response.IsSuccessStatusCode;
+                return _return;
             }
             catch (Exception ex)
             {
             }
+            return false;
 
 
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -26,9 +27,8 @@ namespace Ixneno.WebService
 			var formattedParams = "";
 			foreach (var keyValuePair in parameters)
 			{
-				// Keys and values are appended unescaped, so "a b" or "x&y" go into the URL as
-				// typed.
-				formattedParams += $"{keyValuePair.Key}={keyValuePair.Value}&";
+				// Values are escaped, so "a b" or "x&y" stay one value.
+				formattedParams += $"{keyValuePair.Key}={WebUtility.UrlEncode(keyValuePair.Value)}&";
 			}
 			//remove ending ampersand
 			if (formattedParams.Length > 0)
@@ -60,7 +60,7 @@ namespace Ixneno.WebService
             var formattedParams = "";
             foreach (var keyValuePair in parameters)
             {
-                formattedParams += $"{keyValuePair.Key}={keyValuePair.Value}&";
+                formattedParams += $"{keyValuePair.Key}={WebUtility.UrlEncode(keyValuePair.Value)}&";
             }
             //remove ending ampersand
             if (formattedParams.Length > 0)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Threading.Tasks;
 using Ixneno.Common;
 using Tellaza.Data.Models;
@@ -16,8 +15,8 @@ namespace Tellaza.Data.Repository
         public async Task<IUserModel> GetUserAsync(string email, string password)
         {
             var parameters = new Dictionary<string, string>();
-            parameters.Add("Email", WebUtility.UrlEncode(email));
-            parameters.Add("Password", WebUtility.UrlEncode(password));
+            parameters.Add("Email", email);
+            parameters.Add("Password", password);
             var users = await FindAsync(parameters);
             return users.FirstOrDefault();
         }
@@ -25,10 +24,10 @@ namespace Tellaza.Data.Repository
         public async Task<bool> SetUserAsyc(IUserModel user)
         {
             var parameters = new Dictionary<string, string>();
-            parameters.Add("Name", WebUtility.UrlEncode(user.Name));
-            parameters.Add("SurName", WebUtility.UrlEncode(user.SurName));
-            parameters.Add("Email", WebUtility.UrlEncode(user.Email));
-            parameters.Add("Password", WebUtility.UrlEncode(user.Password));
+            parameters.Add("Name", user.Name);
+            parameters.Add("SurName", user.SurName);
+            parameters.Add("Email", user.Email);
+            parameters.Add("Password", user.Password);
             return await PostAsync(parameters);
         }
     }
