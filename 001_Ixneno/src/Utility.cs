@@ -31,5 +31,19 @@ namespace Ixneno
 			return Convert.ToDouble(value);
 		}
 
+		/// <summary>
+		/// Text for one CSV cell: a value holding the separator, a quote or a line break is put in
+		/// quotes with its quotes doubled, so it stays one cell; any other value is kept as it is.
+		/// </summary>
+		public static string CsvCell(string value, string separator)
+		{
+			if (value == null || (!value.Contains(separator) && value.IndexOfAny(new[] { '"', '\r', '\n' }) < 0))
+			{
+				return value;
+			}
+
+			return "\"" + value.Replace("\"", "\"\"") + "\"";
+		}
+
 	}
 }

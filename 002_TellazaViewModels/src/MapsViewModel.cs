@@ -196,8 +196,9 @@ namespace Tellaza.ViewModels
                     foreach (var el in datas)
                     {
                         // Every row, including the variable-width section rows, is joined with
-                        // commas. Rows therefore have different column counts.
-                        csv.AppendLine(string.Join(",", el));
+                        // commas. Rows therefore have different column counts. A value holding a
+                        // comma, a quote or a line break is quoted, so it stays one cell.
+                        csv.AppendLine(string.Join(",", el.Select(value => Ixneno.Utility.CsvCell(Convert.ToString(value), ","))));
                     }
 
                     return csv.ToString();
@@ -231,7 +232,7 @@ namespace Tellaza.ViewModels
                     // Completing datas
                     foreach (var el in datas)
                     {
-                        csv.AppendLine(string.Join(",", el));
+                        csv.AppendLine(string.Join(",", el.Select(value => Ixneno.Utility.CsvCell(Convert.ToString(value), ","))));
                     }
 
                     return csv.ToString();
@@ -277,7 +278,7 @@ namespace Tellaza.ViewModels
                     // Completing datas
                     foreach (var el in datas)
                     {
-                        csv.AppendLine(string.Join(",", el));
+                        csv.AppendLine(string.Join(",", el.Select(value => Ixneno.Utility.CsvCell(Convert.ToString(value), ","))));
                     }
 
                     return csv.ToString();

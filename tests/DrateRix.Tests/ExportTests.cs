@@ -38,12 +38,12 @@ namespace DrateRix.Tests
         [Fact]
         public void SharingAClosedTrenchAttachesItsCsv()
         {
-            NewTrench("ExportTrench", "0.5 20 110 Argilla S1 umido");
+            NewTrench("ExportTrench", "0.5 20 110 Argilla S1 umido,fine");
             Play("menu action_note", "type txtLat 44.3", "type txtLong 8.2", "tap positiveButton");
             var lines = Share("ExportTrench", "btnNext", "TrinceaTestViewActivity");
             Assert.EndsWith(",TRINCEA ESPLORATIVA, 1 / 1,Lat: 44.3,Lon: 8.2", lines[0]);
             Assert.Equal("Operator,Anna,Depht (M),VST (kPa),Pocket Penetrometer (kPa),Soil Classiﬁcation,Type of Sampling,Note", lines[1]);
-            Assert.Equal(new[] { "Assistant,,0.5,20,110,Argilla,S1,umido", "Company,Geo Srl,", "Trench Pit,ExportTrench," }, lines.Skip(2).Take(3));
+            Assert.Equal(new[] { "Assistant,,0.5,20,110,Argilla,S1,\"umido,fine\"", "Company,Geo Srl,", "Trench Pit,ExportTrench," }, lines.Skip(2).Take(3));
             Assert.Equal("Latitude,44.2 °,", lines[6]);
             Assert.Equal(13, lines.Length);
         }

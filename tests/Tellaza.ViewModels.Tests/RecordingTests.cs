@@ -135,7 +135,7 @@ namespace Tellaza.ViewModels.Tests
         [Theory]
         [InlineData("CPT", "Meter,Rp,RpRi,Rt", "0,1,2,3")]
         [InlineData("DP", "Meter,N°", "0,4")]
-        [InlineData("TRINCEA ESPLORATIVA", "Meter,%,Pression,Stratum,Comment", "0.5,12,1.5,sabbia,umido")]
+        [InlineData("TRINCEA ESPLORATIVA", "Meter,%,Pression,Stratum,Comment", "0.5,12,1.5,sabbia,\"umido, \"\"fine\"\"\"")]
         public void MapsCreateFileWritesTheConfigurationThenEachRun(string kind, string columns, string reading)
         {
             Plan(kind, DateTime.Today);
@@ -154,7 +154,7 @@ namespace Tellaza.ViewModels.Tests
             else
             {
                 Vm.Trincea.SaveLocation("45", "9");
-                (Vm.Trincea.Lenght, Vm.Trincea.Percentage, Vm.Trincea.Pression, Vm.Trincea.Stratum, Vm.Trincea.Comment) = ("0.5", "12", "1.5", "sabbia", "umido");
+                (Vm.Trincea.Lenght, Vm.Trincea.Percentage, Vm.Trincea.Pression, Vm.Trincea.Stratum, Vm.Trincea.Comment) = ("0.5", "12", "1.5", "sabbia", "umido, \"fine\"");
                 Vm.Trincea.SaveTrinceaElement();
             }
             var lines = Vm.Maps.CreateFile(Vm.Maps.GetAllTrails()[0]).Split(Environment.NewLine);

@@ -3,6 +3,7 @@ using AndroidHUD;
 using Ixneno.Common;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 
@@ -101,9 +102,8 @@ namespace DrateRix.Activities.TestsList
                         allTeLine.Add(new string[] { "Depht (M)", "VST (kPa)", "Pocket Penetrometer (kPa)", "Soil Classiﬁcation", "Type of Sampling", "Note" });
                         foreach (var trindPoints in allTeDataPoints)
                         {
-                            // Stratum, SampeComment and Note go out as stored, without quoting, so
-                            // a separator character inside them will move the later cells of that
-                            // row.
+                            // Stratum, SampeComment and Note go out as stored; CreateCsv quotes a
+                            // cell that holds the separator, so the later cells keep their column.
                             allTeLine.Add(new string[] { trindPoints.Lenght.ToString(CultureInfo.InvariantCulture).Replace(",", "."), trindPoints.VaneShear.ToString(CultureInfo.InvariantCulture).Replace(",", "."), trindPoints.Pression.ToString(CultureInfo.InvariantCulture).Replace(",", "."), trindPoints.Stratum, trindPoints.SampeComment, trindPoints.Note });
                         }
                     }
@@ -131,10 +131,10 @@ namespace DrateRix.Activities.TestsList
             {
                 for (int i = 0; i < allLines.Count; i++)
                 {
-                    csvDoc.Append(string.Join(_separator, allLines[i]));
+                    csvDoc.Append(string.Join(_separator, allLines[i].Select(Cell)));
                     csvDoc.Append(_separator);
                     if (allTrialLine.Count > i)
-                        csvDoc.Append(string.Join(_separator, allTrialLine[i]));
+                        csvDoc.Append(string.Join(_separator, allTrialLine[i].Select(Cell)));
                     csvDoc.AppendLine();
                 }
             }
@@ -143,16 +143,18 @@ namespace DrateRix.Activities.TestsList
                 for (int i = 0; i < allTrialLine.Count; i++)
                 {
                     if (allLines.Count > i)
-                        csvDoc.Append(string.Join(_separator, allLines[i]));
+                        csvDoc.Append(string.Join(_separator, allLines[i].Select(Cell)));
                     else
                         csvDoc.Append(string.Join(_separator, new string[] { "", "" }));
 
                     csvDoc.Append(_separator);
-                    csvDoc.AppendLine(string.Join(_separator, allTrialLine[i]));
+                    csvDoc.AppendLine(string.Join(_separator, allTrialLine[i].Select(Cell)));
                 }
             }
             return csvDoc;
         }
+
+        private static string Cell(string value) => Ixneno.Utility.CsvCell(value, _separator);
 
         /// <summary>
         /// The header is a list of label/value pairs, and each pair becomes the first two cells of
@@ -217,7 +219,7 @@ namespace DrateRix.Activities.TestsList
             Data.Add(new string[] { "Cone Area", $"{ configuration.TipArea.ToString(CultureInfo.InvariantCulture).Replace(",", ".")} {configuration.TipAreaUnit}" });
             Data.Add(new string[] { "Cone Angle", $"{ configuration.TipAngle.ToString(CultureInfo.InvariantCulture).Replace(",", ".")}" });
             Data.Add(new string[] { "Rod Length", $"{ configuration.Lenght.ToString(CultureInfo.InvariantCulture).Replace(",", ".")} {configuration.LenghtUnit}" });
-            Data.Add(new string[] { "Rod Interval of Reading", $"{ configuration.Intervall.ToString(CultureInfo.InvariantCulture).Replace(",", ".")}{configuration.IntervallUnit}" });
+            Data.Add(new string[] { "Rod Interval of Reading", $"{ configuration.Intervall.ToString(CultureInfo.InvariantCulture).Replace(",", ".")} {configuration.IntervallUnit}" });
             Data.Add(new string[] { "Rod Diameter", $"{ configuration.Diameter.ToString(CultureInfo.InvariantCulture).Replace(",", ".")} {configuration.DiameterUnit}" });
             Data.Add(new string[] { "Rod Weight", $"{ configuration.Mass.ToString(CultureInfo.InvariantCulture).Replace(",", ".")} {configuration.MassUnit}" });
             Data.Add(new string[] { "Hammer Weight", $"{ configuration.MalletMass.ToString(CultureInfo.InvariantCulture).Replace(",", ".")} {configuration.MalletMassUnit}" });
