@@ -129,9 +129,11 @@ namespace Tellaza.ViewModels.Tests
         [Fact]
         public void SettingsSaveStoresTheFormAndOpensTodaysTestPage()
         {
-            Plan("DP", DateTime.Today);
+            Vm.Trials.NavigateTo("DP", DateTime.Today);
+            (Vm.Settings.Intervall, Vm.Settings.Lenght, Vm.Settings.Altitude) = ("0.2", "1", "");
+            Vm.Settings.Save();
             Assert.Equal(NameDefinitionViewController.DPViewController, Page);
-            Assert.Equal((0.2, 1.0), (Db.GetConfigurationById(1).Intervall, Db.GetConfigurationById(1).Lenght));
+            Assert.Equal((0.2, 1.0, 0.0), (Db.GetConfigurationById(1).Intervall, Db.GetConfigurationById(1).Lenght, Db.GetConfigurationById(1).Altitude));
             Assert.False(Vm.Settings.GetStatus());
         }
 
