@@ -64,6 +64,10 @@ namespace Android.App
         {
         }
 
+        protected virtual void OnDestroy()
+        {
+        }
+
         protected virtual void OnActivityResult(int requestCode, [Android.Runtime.GeneratedEnum] Result resultCode, Intent data)
         {
         }
@@ -111,6 +115,8 @@ namespace Android.App
         internal void Resume() => OnResume();
 
         internal void Pause() => OnPause();
+
+        internal void Destroy() => OnDestroy();
 
         internal void ActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 

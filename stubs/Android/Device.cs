@@ -262,6 +262,7 @@ namespace Android.Host
                 activity.Pause();
             }
             _stack.Remove(entry);
+            (entry as Activity)?.Destroy();
         }
 
         private void PauseTop()

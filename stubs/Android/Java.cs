@@ -119,6 +119,12 @@ namespace Java.IO
             return true;
         }
 
+        public bool Delete()
+        {
+            System.IO.File.Delete(AbsolutePath);
+            return !Exists();
+        }
+
         public override string ToString() => AbsolutePath;
     }
 }

@@ -105,7 +105,8 @@ namespace DrateRix.Tests
             var name = NewName("DP");
             Play("tap loginButtonLog", "menu action_new_test", "pick bottom_sheet_test_listview 1");
             FillDp(name);
-            var listed = Play("gps 45.5 9.2 120", "type et_colpi 5", "tap add_to_list_view", "type et_colpi 7", "tap add_to_list_view");
+            // Leaving the screen for the camera and coming back keeps the position coming.
+            var listed = Play("tap take_picture", "tap bhscLL1", "result cancel", "gps 45.5 9.2 120", "type et_colpi 5", "tap add_to_list_view", "type et_colpi 7", "tap add_to_list_view");
             Assert.Contains("[0] 0.2 | 7", listed);
             Assert.Contains("[1] 0.1 | 5", listed);
             Assert.Equal("0.3", Text("et_m"));
@@ -154,7 +155,9 @@ namespace DrateRix.Tests
             FillDp(name);
             Play("type et_colpi 5", "tap add_to_list_view", "type et_colpi 7", "tap add_to_list_view", "gps 46.1 9.3 0", "menu action_note", "tap positiveButton",
                 "tap finish_test", "tap bhscLL1", "type et_colpi 9", "tap add_to_list_view", "tap finish_test", "tap bhscLL2");
-            Play(Row("explore_list", name), "tap btnNext");
+            Play(Row("explore_list", name));
+            Assert.Equal("0", Text("latitudeEditText"));
+            Play("tap btnNext");
             Assert.Equal("DpTestViewActivity", Top);
             var first = Play("show");
             Assert.Contains("text=\"1/2\"", first);

@@ -787,12 +787,12 @@ namespace DrateRix.Activities.TestsList
         }
 
         /// <summary>
-        /// Stops location updates when the screen is paused, so the listener no longer writes into
-        /// the fields.
+        /// Stops location updates when the screen is destroyed; OnCreate alone requests them, so
+        /// they go on while another screen is on top and after this one resumes.
         /// </summary>
-        protected override void OnPause()
+        protected override void OnDestroy()
         {
-            base.OnPause();
+            base.OnDestroy();
             _locMgr.RemoveUpdates(_locationListener);
         }
 
@@ -1120,8 +1120,11 @@ namespace DrateRix.Activities.TestsList
             sendBtn.Click += delegate
             {
                 builder.Dismiss();
-                // The text is joined in dd/MM/yyyy order, the same format as OnDateSet.
+                // The text is joined in dd/MM/yyyy order, the same format as OnDateSet, and a date
+                // that exists (not 31/02) is also kept as the one to save.
                 _etDataTaratura.Text = daySpinner.SelectedItem + "/" + monthSpinner.SelectedItem + "/" + yearSpinner.SelectedItem;
+                if (DateTime.TryParseExact(_etDataTaratura.Text, "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var picked))
+                    DataTimePicker = picked;
             };
 
             builder.Show();
@@ -1141,10 +1144,12 @@ namespace DrateRix.Activities.TestsList
 
         /// <summary>
         /// Each GPS fix overwrites latitude, longitude and altitude, including values loaded from a
-        /// stored configuration. They are written in invariant culture with a dot decimal.
+        /// stored configuration that is still open; a closed one keeps its stored values. They are
+        /// written in invariant culture with a dot decimal.
         /// </summary>
         public void GetLocationCoordinates(double latitude, double longitude, double altitude)
         {
+            if (_isClosed) return;
             _latitudeEditText.Text = Convert.ToString(latitude, CultureInfo.InvariantCulture);
             _longitudeEditText.Text = Convert.ToString(longitude, CultureInfo.InvariantCulture);
             _altitudineEditText.Text = Convert.ToString(altitude, CultureInfo.InvariantCulture);

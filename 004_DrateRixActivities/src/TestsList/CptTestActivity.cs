@@ -43,8 +43,8 @@ namespace DrateRix.Activities.TestsList
 	{
 		private Toolbar _toolbar;
 		private ImageButton _takePicture, _addToListView, _finishTest;
-		private static ListView _listViewCpt;
-		private static EditText _etRp, _etRppi, _etRt;
+		private ListView _listViewCpt;
+		private EditText _etRp, _etRppi, _etRt;
 		private TextView _headerM, _headerRp, _headerRppi, _headerRt, _headerNumberValue, _testno;
 		private EditText _etM;
 		private LocationManager _locMgr;
@@ -52,15 +52,15 @@ namespace DrateRix.Activities.TestsList
 
 		private readonly int _takePhotoCode;
 		private readonly int _pickImageCode = 1;
-		private static List<string> _intervalList;
-		private static List<string> _rpList;
-		private static List<string> _rppiList;
-		private static List<string> _rtList;
+		private List<string> _intervalList;
+		private List<string> _rpList;
+		private List<string> _rppiList;
+		private List<string> _rtList;
 
 		private readonly GetOutputMedia _getOutputMedia = new GetOutputMedia();
 		private readonly ButtonVisibility _buttonVisibility = new ButtonVisibility();
 		private LinearLayout _cptLinearLayout;
-		private static List<bool> _visible;
+		private List<bool> _visible;
 
 
 		private double _intervallo, _lunghezzzaAsta, _interval;
@@ -232,7 +232,7 @@ namespace DrateRix.Activities.TestsList
 							_etRppi.Text = "";
 							_etRt.Text = "";
 
-							// The static lists are replaced rather than cleared, and the next add
+							// The lists are replaced rather than cleared, and the next add
 							// builds a new adapter from them.
 							_listViewCpt.Adapter = null;
 							_intervalList = new List<string>();
@@ -471,6 +471,7 @@ namespace DrateRix.Activities.TestsList
 					}
 					catch (Java.IO.IOException) {
 						Android.Util.Log.Debug("Error", "Error moving picture");
+						copiedFile.Delete();
 					}
 				}
 			}
@@ -535,10 +536,10 @@ namespace DrateRix.Activities.TestsList
 
 
 
-		protected override void OnPause()
+		protected override void OnDestroy()
 		{
-			base.OnPause();
-			// Location updates stop when the screen leaves the foreground.
+			base.OnDestroy();
+			// Location updates stop when the screen is destroyed; OnCreate alone requests them.
 			_locMgr.RemoveUpdates(_locationListener);
 		}
 

@@ -240,6 +240,7 @@ namespace DrateRix.Activities.TestsList
 				}
 				catch (Java.IO.IOException) {
 					Android.Util.Log.Debug("Error", "Error moving picture");
+					picture.Delete();
 					return;
 				}
 			}
@@ -272,9 +273,9 @@ namespace DrateRix.Activities.TestsList
 			dialog.Show();
 		}
 
-		protected override void OnPause()
+		protected override void OnDestroy()
 		{
-			base.OnPause();
+			base.OnDestroy();
 			_locMgr.RemoveUpdates(_locationListener);
 		}
 

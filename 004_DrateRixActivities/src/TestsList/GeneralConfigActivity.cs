@@ -807,11 +807,11 @@ namespace DrateRix.Activities.TestsList
             await _location.TurnOnLocation(this, this);
         }
 
-        protected override void OnPause()
+        protected override void OnDestroy()
         {
-            base.OnPause();
-            // Updates are removed when the screen pauses, but OnCreate is the only place that
-            // requests them. After the screen resumes, this listener receives no more fixes.
+            base.OnDestroy();
+            // OnCreate is the only place that requests updates, so they are removed only when the
+            // screen is destroyed, and fixes go on arriving after the screen resumes.
             // _locMgr is null if the location service was not available, and that case is not
             // checked here.
             _locMgr.RemoveUpdates(_locationListener);
@@ -826,7 +826,6 @@ namespace DrateRix.Activities.TestsList
         {
             try
             {
-                IList<Address> addressList = new Geocoder(this).GetFromLocation(location.Latitude, location.Longitude, 5);
                 // Closed configurations keep their stored coordinates. GPS updates only overwrite
                 // position fields that can still be edited.
                 if (!_isClosed)
@@ -835,6 +834,7 @@ namespace DrateRix.Activities.TestsList
                     _longitudeEditText.Text = Convert.ToString(location.Longitude, CultureInfo.InvariantCulture);
                     _altitudineEditText.Text = Convert.ToString(location.Altitude, CultureInfo.InvariantCulture);
                 }
+                IList<Address> addressList = new Geocoder(this).GetFromLocation(location.Latitude, location.Longitude, 5);
                 var address = addressList.FirstOrDefault();
                 if (address != null)
                 {
@@ -1082,11 +1082,12 @@ namespace DrateRix.Activities.TestsList
         }
 
         /// <summary>
-        /// This is the callback for coordinates from _location.TurnOnLocation. Unlike
-        /// OnLocationChanged, it writes the fields even when the configuration is closed.
+        /// This is the callback for coordinates from _location.TurnOnLocation and the location
+        /// listener. Like OnLocationChanged, it leaves a closed configuration's coordinates as stored.
         /// </summary>
         public void GetLocationCoordinates(double latitude, double longitude, double altitude)
         {
+            if (_isClosed) return;
             _latitudeEditText.Text = Convert.ToString(latitude, CultureInfo.InvariantCulture);
             _longitudeEditText.Text = Convert.ToString(longitude, CultureInfo.InvariantCulture);
             _altitudineEditText.Text = Convert.ToString(altitude, CultureInfo.InvariantCulture);
