@@ -438,7 +438,7 @@ namespace Android.Support.V4.Widget
 
         public event EventHandler Refresh;
 
-        public void SetColorSchemeColors(params int[] colors)
+        public void SetColorSchemeResources(params int[] colorResIds)
         {
         }
 

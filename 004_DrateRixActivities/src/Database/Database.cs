@@ -27,7 +27,7 @@ namespace DrateRix.Activities.Database
             // as a new database.
             if (!File.Exists(path))
             {
-                var thing = File.Create(path);
+                File.Create(path).Dispose();
             }
 
             // The second argument, true, stores DateTime values as ticks.

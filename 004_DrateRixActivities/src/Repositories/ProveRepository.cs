@@ -86,7 +86,7 @@ namespace DrateRix.Activities.Repositories
             // on Macchina will treat it as a different value.
             macchineList.Add(new MacchineCpt
             {
-                Macchina = " TG 63-150 STAT. DYN.",
+                Macchina = "TG 63-150 STAT. DYN.",
                 CapacitaSpinta = "150",
                 CapacitaEstrazione = "160",
                 AreaPunta = "10",

@@ -27,24 +27,23 @@ namespace DrateRix.Activities.TestsList
 		private ImageButton _backButton;
 		private ImageButton _nextButton;
 		/// <summary>
-		/// These static lists and the list view are shared by every instance of this activity. Each
-		/// call to PopolateCptView replaces them.
+		/// Each call to PopolateCptView replaces these lists.
 		/// </summary>
-		private static ListView _listViewCpt;
+		private ListView _listViewCpt;
 		public GeneralFunctions GeneralFunctions { get; } = new GeneralFunctions();
 		private TextView _headerTestNumberTextView;
 		private TextView _headerNumberValueTextView;
 		private TextView _headerPosition;
-		private static List<string> _intervalList;
-		private static List<string> _rpList;
-		private static List<string> _rppiList;
-		private static List<string> _rtList;
+		private List<string> _intervalList;
+		private List<string> _rpList;
+		private List<string> _rppiList;
+		private List<string> _rtList;
 		private LinearLayout _cptLinearLayout;
-		private static List<bool> _visible;
+		private List<bool> _visible;
 		private int _elementPosition;
 		private int _configId;
 		private List<ICPTElement> _cptElements;
-		private List<ICPT> _cptId;
+		private List<ICPT> _cptId = new List<ICPT>();
 		private IConfiguration _configurationItemLista;
 		private readonly ButtonVisibility _buttonVisibility = new ButtonVisibility();
 		#endregion
@@ -137,6 +136,8 @@ namespace DrateRix.Activities.TestsList
 			_configurationItemLista = DrateRix.MainActivity.DaUtil.GetConfigurationById(id);
 			var intervalToHide = _configurationItemLista.Lenght;
 			_cptId = DrateRix.MainActivity.DaUtil.GetCPTByConfigurationId(id);
+			// A configuration with no runs leaves the page empty.
+			if (_cptId.Count == 0) return;
 
 			// Coordinates of exactly 0,0 count as not recorded. In that case the configuration's
 			// own coordinates are shown instead.

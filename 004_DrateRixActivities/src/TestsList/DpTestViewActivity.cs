@@ -29,13 +29,13 @@ namespace DrateRix.Activities.TestsList
 		private ImageButton _backButton;
 		private ImageButton _nextButton;
 		private ListView _listViewDp;
-		private static List<string> _intervalList;
-		private static List<string> _rpList;
+		private List<string> _intervalList;
+		private List<string> _rpList;
 		private List<bool> _visible;
 		private readonly ButtonVisibility _buttonVisibility = new ButtonVisibility();
 		private IConfiguration _configurationItemLista;
 		private List<IDPElement> _dpElements;
-		private List<IDP> _dpId;
+		private List<IDP> _dpId = new List<IDP>();
 		private int _elementPosition;
 		private int _configId;
 		protected override void OnCreate(Bundle savedInstanceState)
@@ -124,6 +124,8 @@ namespace DrateRix.Activities.TestsList
 			_configurationItemLista = DrateRix.MainActivity.DaUtil.GetConfigurationById(id);
 			var intervalToHide = _configurationItemLista.Lenght;
 			_dpId = DrateRix.MainActivity.DaUtil.GetDPByConfigurationId(id);
+			// A configuration with no runs leaves the page empty.
+			if (_dpId.Count == 0) return;
 			// The readings are sorted deepest first, and each is inserted at index 0, so the final
 			// lists run shallowest first.
 			_dpElements = (from t in DrateRix.MainActivity.DaUtil.getAllDPElement(_dpId[position - 1].Id) orderby t.Lenght descending select t).ToList();

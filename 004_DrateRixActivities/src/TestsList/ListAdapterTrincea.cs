@@ -101,9 +101,11 @@ namespace DrateRix.Activities.TestsList
 			// whether or not they are boundaries.
 			holder.Line.Visibility = _visible[position] ? ViewStates.Visible : ViewStates.Invisible;
 
-			// Sections are only ever switched to Visible here, never hidden again. A recycled view
-			// that showed a sample, note or stratum keeps the old text and layout when the new
-			// row's value is null or empty.
+			// A recycled view may still show the previous row's sections, so each is hidden first
+			// and shown again only when this row has a value for it.
+			holder.CampioneLayout.Visibility = ViewStates.Gone;
+			holder.NoteLayout.Visibility = ViewStates.Gone;
+			holder.StratumLayout.Visibility = ViewStates.Gone;
 			if (!string.IsNullOrEmpty(_tipoDiCampioneList[position]))
 			{
 				holder.TextViewCampione.Text = _tipoDiCampioneList[position];

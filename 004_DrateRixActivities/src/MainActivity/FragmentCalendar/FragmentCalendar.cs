@@ -184,6 +184,7 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
             if (eventsDate.Count > 0)
             {
                 _eventListView.Visibility = ViewStates.Visible;
+                _noEventsImageView.Visibility = ViewStates.Gone;
                 _calendar.Decorators = new SampleDecorator[]
                 {
                     new SampleDecorator(eventsDate)

@@ -47,7 +47,7 @@ namespace DrateRix.Activities.MainActivity.FragmentTestList
             _list.ItemLongClick += ListOnItemLongClick;
             _inputSearch.TextChanged += SearchEditBoxTextChanged;
             var refresher = rootView.FindViewById<SwipeRefreshLayout>(Resource.Id.swipeRefreshLayout);
-            refresher.SetColorSchemeColors(Resource.Color.Red, Resource.Color.Blue, Resource.Color.Yellow, Resource.Color.Green);
+            refresher.SetColorSchemeResources(Resource.Color.Red, Resource.Color.Blue, Resource.Color.Yellow, Resource.Color.Green);
             refresher.Refresh += delegate
             {
                 _testList = DaUtil.GetGetAllTrailsConfiguration().Where(x => x.Close)
@@ -67,10 +67,8 @@ namespace DrateRix.Activities.MainActivity.FragmentTestList
 
         private void ListOnItemLongClick(object sender, AdapterView.ItemLongClickEventArgs itemLongClickEventArgs)
         {
-            // Colours the child at the adapter position. ListView children are only the rows
-            // currently on screen.
-            var v = itemLongClickEventArgs.Parent as ViewGroup;
-            v.GetChildAt(itemLongClickEventArgs.Position).SetBackgroundColor(Color.Red);
+            // Colours the row that was pressed.
+            itemLongClickEventArgs.View.SetBackgroundColor(Color.Red);
         }
 
         private void ItemlistView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
