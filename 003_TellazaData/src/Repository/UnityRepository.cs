@@ -216,7 +216,7 @@ namespace Tellaza.Data.Repository
 
             result.Add(new EquipmentCPT()
             {
-                EquipmentBrand = " TG 63-150 STAT. DYN.",
+                EquipmentBrand = "TG 63-150 STAT. DYN.",
                 MaxThrust = "150",
                 Extraction = "160",
                 TipArea = "10",
