@@ -71,15 +71,18 @@ namespace DrateRix.Tests
         {
             var name = NewName("DPcal");
             var day = DateTime.Today.AddDays(daysAhead).ToString("yyyy-MM-dd");
-            Play("tap loginButtonLog", "tap nav_calendar", "date " + day, "menu action_add_test", "pick bottom_sheet_test_listview 1");
+            Play("tap loginButtonLog", "tap nav_calendar", "date " + day, "menu action_add_test", "pick bottom_sheet_test_listview 1",
+                "tap etDataTaratura", "date 2025-03-04");
             Assert.Contains("title=\"Calendario\" [checked]", FillDp(name));
             Assert.Equal("MainActivity", Top);
             Assert.Equal(DateTime.Today.AddDays(daysAhead), Config(name).Date.Date);
 
             Play("date " + day);
-            Play(Row("calendar_events_list", name), "type noteEditText edited", "tap btnNext");
+            Play(Row("calendar_events_list", name));
+            Assert.Equal("04/03/2025", Text("etDataTaratura"));
+            Play("type noteEditText edited", "tap btnNext");
             Assert.Equal(opened, Top);
-            Assert.Equal("edited", Config(name).Note);
+            Assert.Equal(("edited", new DateTime(2025, 3, 4)), (Config(name).Note, Config(name).CalibrationDate));
             Assert.False(Config(name).Close);
         }
 
