@@ -120,8 +120,7 @@ namespace Ixneno.WebService
                 }
 
                 // True only for a success status; a failed request gives false below.
-                bool _return = response.IsSuccessStatusCode;
-                return _return;
+                return response.IsSuccessStatusCode;
 
             }
             catch (Exception ex)
@@ -139,8 +138,7 @@ namespace Ixneno.WebService
                 var uri = new Uri(string.Format(string.Format("{0}/{1}", BaseUrl, WebServiceMethod), id));
                 var response = await client.DeleteAsync(uri);
                 // A failure status or a failed request gives false.
-                bool _return = response.IsSuccessStatusCode;
-                return _return;
+                return response.IsSuccessStatusCode;
             }
             catch (Exception ex)
             {

@@ -45,9 +45,7 @@ namespace Ixneno.WebService
 				var json = await client.GetStringAsync(uri);
 
 				// The service must return a JSON array for this to yield a list.
-				var response = JsonConvert.DeserializeObject<IList<T>>(json);
-
-				return response;
+				return JsonConvert.DeserializeObject<IList<T>>(json);
 			}
 			catch (Exception ex)
 			{
@@ -96,8 +94,7 @@ namespace Ixneno.WebService
 				var client = new HttpClient();
 				var uri = $"{BaseUrl}/{WebServiceMethod}";
 				var json = await client.GetStringAsync(uri);
-				var response = JsonConvert.DeserializeObject<IList<T>>(json);
-				return response;
+				return JsonConvert.DeserializeObject<IList<T>>(json);
 			}
 			catch (Exception ex)
 			{
@@ -114,8 +111,7 @@ namespace Ixneno.WebService
 				// The id is sent under the query key userId.
 				var uri = $"{BaseUrl}/{WebServiceMethod}?userId={id}";
 				var json = await client.GetStringAsync(uri);
-				var response = JsonConvert.DeserializeObject<T>(json);
-				return response;
+				return JsonConvert.DeserializeObject<T>(json);
 			}
 			catch (Exception ex)
 			{
