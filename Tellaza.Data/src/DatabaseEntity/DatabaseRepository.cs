@@ -72,8 +72,7 @@ namespace Tellaza.Data.DatabaseEntity
         {
             if (!_dbConn.Table<Configuration>().Any())
             {
-                IList<IConfiguration> configs = new List<IConfiguration>();
-                return configs;
+                return new List<IConfiguration>();
             }
             else
             {
