@@ -207,17 +207,17 @@ namespace Tellaza.ViewModels
                     // add all datas at Table
                     var dps = _databseRepository.GetDPByConfigurationId(config.Id);
 
-                    foreach (var cpt in dps)
+                    foreach (var dp in dps)
                     {
                         number++;
                         datas.Add(new  object[]{
                             string.Format(" {0}", config.TrialType),
                             string.Format(" {0} / {1}", number, dps.Count),
-                            string.Format("lat: {0}",cpt.Latitude),
-                            string.Format("lon: {0}",cpt.Longitude),
+                            string.Format("lat: {0}",dp.Latitude),
+                            string.Format("lon: {0}",dp.Longitude),
                         });
 
-                        var dpElements = _databseRepository.GetAllDPElement(cpt.Id);
+                        var dpElements = _databseRepository.GetAllDPElement(dp.Id);
                         datas.Add(new object[] { "Meter", "N°" });
                         foreach (var element in dpElements)
                         {
