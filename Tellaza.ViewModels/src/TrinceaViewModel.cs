@@ -259,9 +259,9 @@ namespace Tellaza.ViewModels
                                                   // Marks the whole configuration as closed, then
                                                   // leaves for the tab bar; the update has to happen
                                                   // before navigation.
-                                                  var _trinceaViewModel = _databaseRepository.GetConfigurationById(ConfigurationID);
-                                                  _trinceaViewModel.Close = true;
-                                                  _databaseRepository.UpdateConfiguration(_trinceaViewModel);
+                                                  var configuration = _databaseRepository.GetConfigurationById(ConfigurationID);
+                                                  configuration.Close = true;
+                                                  _databaseRepository.UpdateConfiguration(configuration);
                                                   _navigationService.NavigateTo(NameDefinitionViewController.TabBarViewController);
                                               }, img)
 
