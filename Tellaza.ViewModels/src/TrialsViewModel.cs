@@ -13,13 +13,13 @@ namespace Tellaza.ViewModels
     {
         INavigationService _navigationService;
         IUserDialogs _userDialogs;
-        ITrialRepository _trial;
+        ITrialRepository _trialRepository;
 
         public TrialsViewModel(INavigationService navigationService, IUserDialogs userDialogs, ITrialRepository trialRepository)
         {
             _navigationService = navigationService;
             _userDialogs = userDialogs;
-            _trial = trialRepository;
+            _trialRepository = trialRepository;
            
         }
 
@@ -31,7 +31,7 @@ namespace Tellaza.ViewModels
         {
             try
             {
-                return _trial.GetTrialsAsync();
+                return _trialRepository.GetTrialsAsync();
             }
             catch (Exception ex)
             {
