@@ -558,7 +558,7 @@ namespace Tellaza.ViewModels
         /// </summary>
         public void GetDataPicker()
         {
-            var datetime = new DatePromptConfig
+            var datePromptConfig = new DatePromptConfig
             {
                 OkText = "Ok",
                 CancelText = "Cancel",
@@ -568,7 +568,7 @@ namespace Tellaza.ViewModels
                 Title = "DatePrompt Dialog",
                 OnAction = TheOnAction
             };
-            _userDialogs.DatePrompt(datetime);
+            _userDialogs.DatePrompt(datePromptConfig);
         }
 
         /// <summary>
