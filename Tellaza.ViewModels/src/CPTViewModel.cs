@@ -210,7 +210,7 @@ namespace Tellaza.ViewModels
         }
         public async Task AddPhotoAsync()
         {
-            var image = await BitmapLoader.Current.LoadFromResource("note.png");
+            await BitmapLoader.Current.LoadFromResource("note.png");
         }
 
         /// <summary>
