@@ -17,10 +17,9 @@ namespace DrateRix.Activities.Database
 
         public SQLiteConnection DbConnection(string DatabaseName)
         {
-            var dbFilename = DatabaseName;
             // On Android, MyDocuments resolves to the app's private files directory.
             var docFolder = Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-            var path = Path.Combine(docFolder, dbFilename);
+            var path = Path.Combine(docFolder, DatabaseName);
             
             
             // Creating an empty file first is harmless, because SQLite treats a zero-length file
