@@ -43,7 +43,7 @@ namespace DrateRix.Activities.MainActivity
 
                  // The font is loaded from assets on every GetView call, which includes every
                  // scroll.
-                 var type = Typeface.CreateFromAsset(_context.Assets, "BebasKai-Regular.otf");
+                 var typeface = Typeface.CreateFromAsset(_context.Assets, "BebasKai-Regular.otf");
       
                 var dateTextView = view.FindViewById<TextView>(Resource.Id.selectionDateText);
                 var buyerTextView = view.FindViewById<TextView>(Resource.Id.selectionBuyerText);
@@ -52,11 +52,11 @@ namespace DrateRix.Activities.MainActivity
                 // The date uses a fixed day/month/year pattern, for example 05/03/2024 for 5
                 // March.
                 dateTextView.Text = _configList[position].Date.ToString("dd/MM/yyyy");
-                dateTextView.Typeface = type;
+                dateTextView.Typeface = typeface;
                 buyerTextView.Text = _configList[position].Buyer;
-                buyerTextView.Typeface = type;
+                buyerTextView.Typeface = typeface;
                 descriptionTextView.Text = _configList[position].TrialName;
-                descriptionTextView.Typeface = type;
+                descriptionTextView.Typeface = typeface;
 
                 return view;
            
