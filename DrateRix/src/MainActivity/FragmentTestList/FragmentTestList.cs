@@ -75,12 +75,12 @@ namespace DrateRix.Activities.MainActivity.FragmentTestList
         {
             // TrialType picks the screen. "CPT" has its own activity and every other type shares
             // GeneralConfigActivity.
-            var ConfigId = _testList.ElementAt(e.Position).Id;
+            var configId = _testList.ElementAt(e.Position).Id;
             var testId = _testList.ElementAt(e.Position).TrialType;
             if (testId == "CPT")
             {
                 var intent = new Intent(Application.Context, typeof(CptGeneralConfigActivity));
-                intent.PutExtra("ConfigId", ConfigId.ToString());
+                intent.PutExtra("ConfigId", configId.ToString());
                 intent.PutExtra("TestId", testId);
                 StartActivity(intent);
                 // Clearing the search raises TextChanged, which reloads the full closed list.
@@ -89,7 +89,7 @@ namespace DrateRix.Activities.MainActivity.FragmentTestList
             else
             {
                 var intent = new Intent(Application.Context, typeof(GeneralConfigActivity));
-                intent.PutExtra("ConfigId", ConfigId.ToString());
+                intent.PutExtra("ConfigId", configId.ToString());
                 intent.PutExtra("TestId", testId);
                 StartActivity(intent);
                 _inputSearch.Text = "";
@@ -100,7 +100,6 @@ namespace DrateRix.Activities.MainActivity.FragmentTestList
         {
             // Each keystroke reloads from the database, so the filter never narrows an already
             // filtered list.
-            _testList = new List<IConfiguration>();
             _testList = DaUtil.GetGetAllTrailsConfiguration().Where(x => x.Close).OrderByDescending(x => x.Date)
                 .ToList();
             // Buyer and name are matched case-insensitively. The date is matched as dd/MM/yyyy
