@@ -30,7 +30,7 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
         private DateTime _lastYear;
         private ListView _eventListView;
         private ImageView _noEventsImageView;
-        private DateTime _getEventDateTime;
+        private DateTime _selectedDate;
         private List<IConfiguration> _testList;
         private CalendarListViewAdapter _adapter;
 
@@ -49,7 +49,7 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
             _lastYear = DateTime.Now.AddYears(-1);
             // The selected day starts as today at midnight, the same form the cell-click handler
             // compares against.
-            _getEventDateTime = DateTime.Now.Date;
+            _selectedDate = DateTime.Now.Date;
             // Black for every state: the single empty state array matches any state.
             var colors = new ColorStateList(new int[][]{new int[]{},}, new[] { (int)Color.ParseColor("#000000") });
 
@@ -73,9 +73,9 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
             // refer to this day's tests.
             _calendar.CellClicking += (sender, e) =>
             {
-                _getEventDateTime = e.Date;
+                _selectedDate = e.Date;
                 // Comparing on .Date matches tests at any time of the chosen day.
-                _testList = DaUtil.GetGetAllTrailsConfiguration().Where(x => !x.Close && x.Date.Date == _getEventDateTime).ToList();
+                _testList = DaUtil.GetGetAllTrailsConfiguration().Where(x => !x.Close && x.Date.Date == _selectedDate).ToList();
                 _adapter = new CalendarListViewAdapter(Activity, _testList);
                 _eventListView.Adapter = _adapter;
                 _eventListView.SetMultiChoiceModeListener(new ModeCallBackCalendar(this, _adapter, _testList, _calendar));
@@ -89,14 +89,14 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
         
         void ItemlistView_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
-            var ConfigId = _testList.ElementAt(e.Position).Id;
+            var configId = _testList.ElementAt(e.Position).Id;
             var testId = _testList.ElementAt(e.Position).TrialType;
             // Routing matches the finished list: "CPT" has its own screen and every other type
             // shares GeneralConfigActivity.
             if (testId == "CPT")
             {
                 var intent = new Intent(Application.Context, typeof(CptGeneralConfigActivity));
-                intent.PutExtra("ConfigId", ConfigId.ToString());
+                intent.PutExtra("ConfigId", configId.ToString());
                 intent.PutExtra("TestId", _testList.ElementAt(e.Position).TrialType);
                 // testDate uses DateTime.ToString() in the current culture, so the receiver must
                 // parse it in the same culture.
@@ -107,7 +107,7 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
             else
             {
                 var intent = new Intent(Application.Context, typeof(GeneralConfigActivity));
-                intent.PutExtra("ConfigId", ConfigId.ToString());
+                intent.PutExtra("ConfigId", configId.ToString());
                 intent.PutExtra("TestId", _testList.ElementAt(e.Position).TrialType);
                 intent.PutExtra("testDate", _testList.ElementAt(e.Position).Date.ToString());
                 StartActivity(intent);
@@ -117,9 +117,9 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
         private void CallPopUpWindow()
         {
             var inflater = (LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService);
-            var mBottomSheetDialog = new BottomSheetDialog(Activity);
+            var bottomSheetDialog = new BottomSheetDialog(Activity);
             var sheetView = inflater.Inflate(Resource.Layout.MyBottomSheetDialog, null);
-            mBottomSheetDialog.SetContentView(sheetView);
+            bottomSheetDialog.SetContentView(sheetView);
             var closeBtn = sheetView.FindViewById<ImageButton>(Resource.Id.close_bottom_sheet_button);
             var sheetListView = sheetView.FindViewById<ListView>(Resource.Id.bottom_sheet_test_listview);
             var items = new ListOfTests().AvailableTets(Activity);
@@ -137,25 +137,25 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
                         cpt.PutExtra("position", eventArgs.Position.ToString());
                         // "d" is the culture's short date pattern. It carries the day selected on
                         // the calendar, or today if none was clicked.
-                        cpt.PutExtra("dateTime", _getEventDateTime.ToString("d"));
+                        cpt.PutExtra("dateTime", _selectedDate.ToString("d"));
                         cpt.PutExtra("selectedTestName", "CPT");
                         cpt.PutExtra("fromCalendar", "Y");
                         cpt.PutExtra("TestId", "CPT");
                         StartActivity(cpt);
                         break;
                     case 1:
-                        var photoTrial = new Intent(Application.Context, typeof(GeneralConfigActivity));
-                        photoTrial.PutExtra("position", eventArgs.Position.ToString());
-                        photoTrial.PutExtra("dateTime", _getEventDateTime.ToString("d"));
-                        photoTrial.PutExtra("selectedTestName", "DP");
-                        photoTrial.PutExtra("fromCalendar", "Y");
-                        photoTrial.PutExtra("TestId", "DP");
-                        StartActivity(photoTrial);
+                        var dp = new Intent(Application.Context, typeof(GeneralConfigActivity));
+                        dp.PutExtra("position", eventArgs.Position.ToString());
+                        dp.PutExtra("dateTime", _selectedDate.ToString("d"));
+                        dp.PutExtra("selectedTestName", "DP");
+                        dp.PutExtra("fromCalendar", "Y");
+                        dp.PutExtra("TestId", "DP");
+                        StartActivity(dp);
                         break;
                     case 2:
                         var exploringTrench = new Intent(Application.Context, typeof(GeneralConfigActivity));
                         exploringTrench.PutExtra("position", eventArgs.Position.ToString());
-                        exploringTrench.PutExtra("dateTime", _getEventDateTime.ToString("d"));
+                        exploringTrench.PutExtra("dateTime", _selectedDate.ToString("d"));
                         exploringTrench.PutExtra("selectedTestName", "TRINCEA ESPLORATIVA");
                         exploringTrench.PutExtra("fromCalendar", "Y");
                         exploringTrench.PutExtra("TestId", "TRINCEA ESPLORATIVA");
@@ -164,10 +164,10 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
                 }
 
                 // The sheet closes after any pick, including positions with no case.
-                mBottomSheetDialog.Dismiss();
+                bottomSheetDialog.Dismiss();
             };
 
-            mBottomSheetDialog.Show();
+            bottomSheetDialog.Show();
         }
 
         private void GetEvents()
@@ -200,7 +200,7 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
                 _noEventsImageView.Visibility = ViewStates.Visible;
             }
 
-            _testList = DaUtil.GetGetAllTrailsConfiguration().Where(x => !x.Close && x.Date.Date == _getEventDateTime).ToList();
+            _testList = DaUtil.GetGetAllTrailsConfiguration().Where(x => !x.Close && x.Date.Date == _selectedDate).ToList();
 
             _adapter = new CalendarListViewAdapter(Activity, _testList);
             _eventListView.Adapter = _adapter;
