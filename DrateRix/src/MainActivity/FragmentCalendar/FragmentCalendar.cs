@@ -175,9 +175,7 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
             _testList = DaUtil.GetGetAllTrailsConfiguration().Where(x => !x.Close).ToList();
             // The yyyy-MM-dd format and parse strip the time, so each marker falls on midnight of
             // its day.
-            var eventsDate = _testList.Select(x => x)
-                .ToList()
-                .Select(l => l.Date.Date.ToString("yyyy-MM-dd"))
+            var eventsDate = _testList.Select(l => l.Date.Date.ToString("yyyy-MM-dd"))
                 .ToList()
                 .Select(date => DateTime.Parse(date))
                 .ToList();
