@@ -43,7 +43,7 @@ namespace DrateRix.Activities.TestsList
         private string testDate;
         private string _getDateTime;
         private string _getEventDateTime;
-        private DateTime DataTimePicker;
+        private DateTime _calibrationDate;
 
         private string _getTextType;
         string _config;
@@ -285,7 +285,7 @@ namespace DrateRix.Activities.TestsList
         /// </summary>
         void OnDateSet(object sender, DatePickerDialog.DateSetEventArgs e)
         {
-            DataTimePicker = GeneralFunctions.getDateTime(e.Date);
+            _calibrationDate = GeneralFunctions.getDateTime(e.Date);
             _getDateTime = e.Date.ToString("dd/MM/yyyy");
             _etDataTaratura.Text = _getDateTime;
         }
@@ -525,7 +525,7 @@ namespace DrateRix.Activities.TestsList
             config.Note = _noteEditText.Text;
             // The calibration date saved is the stored one, or the one chosen since in the system
             // date picker.
-            config.CalibrationDate = DataTimePicker;
+            config.CalibrationDate = _calibrationDate;
             config.Date = _dateTime;
 
             MainActivity.DaUtil.UpdateConfiguration(config);
@@ -591,7 +591,7 @@ namespace DrateRix.Activities.TestsList
                 DepthStratumUnit = _spProfonditaUnit.Text,
                 Note = _noteEditText.Text,
                 TrialType = _selectedTestName,
-                CalibrationDate = DataTimePicker,
+                CalibrationDate = _calibrationDate,
                 Date = _dateTime
             });
         }
@@ -654,7 +654,7 @@ namespace DrateRix.Activities.TestsList
             _noteEditText.Text = trail.Note;
             // Shown in the same dd/MM/yyyy form that the date picker writes, and kept for the next
             // save.
-            DataTimePicker = trail.CalibrationDate;
+            _calibrationDate = trail.CalibrationDate;
             _etDataTaratura.Text = trail.CalibrationDate.ToString("dd/MM/yyyy");
 
             // A closed configuration is shown read-only.
@@ -1124,7 +1124,7 @@ namespace DrateRix.Activities.TestsList
                 // that exists (not 31/02) is also kept as the one to save.
                 _etDataTaratura.Text = daySpinner.SelectedItem + "/" + monthSpinner.SelectedItem + "/" + yearSpinner.SelectedItem;
                 if (DateTime.TryParseExact(_etDataTaratura.Text, "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var picked))
-                    DataTimePicker = picked;
+                    _calibrationDate = picked;
             };
 
             builder.Show();

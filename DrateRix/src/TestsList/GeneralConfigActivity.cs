@@ -47,7 +47,7 @@ namespace DrateRix.Activities.TestsList
         private LocationListener _locationListener;
 
         private string _selectedTestName, testDate, _getDateTime, _getEventDateTime;
-        private DateTime DataTimePicker;
+        private DateTime _calibrationDate;
 
         private string _getTextType, _config, _testName;
         private LinearLayout _legendLayout, _linearLayoutMacchina, _linearLayoutTipo, _linearLayoutAsta, _linearLayout22;
@@ -364,8 +364,8 @@ namespace DrateRix.Activities.TestsList
             _profonditaEditText.Text = configuration.DepthStratum.ToString(CultureInfo.InvariantCulture);
             _noteEditText.Text = configuration.Note;
             // The stored calibration date is shown and kept for the next save. Picking a new date
-            // changes the text and DataTimePicker.
-            DataTimePicker = configuration.CalibrationDate;
+            // changes the text and _calibrationDate.
+            _calibrationDate = configuration.CalibrationDate;
             _etDataTaratura.Text = configuration.CalibrationDate.ToString("dd/MM/yyyy");
 
             // Fields are filled first and disabled after, so a closed configuration still shows
@@ -436,7 +436,7 @@ namespace DrateRix.Activities.TestsList
         {
             // The picked date is kept as a DateTime for saving, and the field shows it as
             // dd/MM/yyyy.
-            DataTimePicker = GeneralFunctions.getDateTime(e.Date);
+            _calibrationDate = GeneralFunctions.getDateTime(e.Date);
             _getDateTime = e.Date.ToString("dd/MM/yyyy");
             _etDataTaratura.Text = _getDateTime;
         }
@@ -720,8 +720,8 @@ namespace DrateRix.Activities.TestsList
             configuration.DepthStratumUnit = _spProfonditaUnit.Text;
             configuration.Note = _noteEditText.Text;
 
-            // DataTimePicker holds the date SetValues loaded, or the one picked since in OnDateSet.
-            configuration.CalibrationDate = DataTimePicker;
+            // _calibrationDate holds the date SetValues loaded, or the one picked since in OnDateSet.
+            configuration.CalibrationDate = _calibrationDate;
 
             configuration.Date = _dateTime;
 
@@ -781,7 +781,7 @@ namespace DrateRix.Activities.TestsList
                 DepthStratumUnit = _spProfonditaUnit.Text,
                 Note = _noteEditText.Text,
                 TrialType = _selectedTestName,
-                CalibrationDate = DataTimePicker,
+                CalibrationDate = _calibrationDate,
                 Date = _dateTime,
 
             });
