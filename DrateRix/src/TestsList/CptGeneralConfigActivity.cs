@@ -102,8 +102,8 @@ namespace DrateRix.Activities.TestsList
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
             SupportActionBar.SetHomeButtonEnabled(true);
 
-            ImageView imageButton = _toolbar.FindViewById<ImageView>(Resource.Id.app_logo);
-            imageButton.Click += OnClick;
+            ImageView appLogo = _toolbar.FindViewById<ImageView>(Resource.Id.app_logo);
+            appLogo.Click += OnClick;
 
             // Keeps the soft keyboard closed when the screen opens, so the long form is visible
             // first.
@@ -238,8 +238,8 @@ namespace DrateRix.Activities.TestsList
         /// </summary>
         private void MarcaAutoCompleteTextViewOnItemClick(object sender, AdapterView.ItemClickEventArgs itemClickEventArgs)
         {
-            var _marca = (AutoCompleteTextView) sender;
-            string macchinaSelezionata = _marca.Text;
+            var marca = (AutoCompleteTextView) sender;
+            string macchinaSelezionata = marca.Text;
 
             var macchine = ProveRepository.GetAllCptStaticData(this).FirstOrDefault(x => x.Macchina == macchinaSelezionata);
             if (macchine != null)
@@ -257,8 +257,8 @@ namespace DrateRix.Activities.TestsList
 
                 // The total is the sum of the stored strings, for example "2.5" and "1.5" give
                 // "4". It is written with the invariant culture, so it always uses a dot.
-                double _massaAstaTotale = GeneralFunctions.StringToDouble(macchine.MassaEsterna) + GeneralFunctions.StringToDouble(macchine.MassaInterna);
-                _massaAstaTotaleEditText.Text = _massaAstaTotale.ToString(CultureInfo.InvariantCulture);
+                double massaAstaTotale = GeneralFunctions.StringToDouble(macchine.MassaEsterna) + GeneralFunctions.StringToDouble(macchine.MassaInterna);
+                _massaAstaTotaleEditText.Text = massaAstaTotale.ToString(CultureInfo.InvariantCulture);
             }
         }
 
@@ -801,7 +801,7 @@ namespace DrateRix.Activities.TestsList
         /// </summary>
         private void Inizialize()
         {
-            var _areaUnitTableRow = FindViewById<LinearLayout>(Resource.Id.arealaterale_tr);
+            var areaUnitTableRow = FindViewById<LinearLayout>(Resource.Id.arealaterale_tr);
 
             _spLunghezzaUnit = FindViewById<AutoCompleteTextView>(Resource.Id.lunghezzaunit_sp);
             _spIntervalloUnit = FindViewById<AutoCompleteTextView>(Resource.Id.intervalloaunita_sp);
@@ -843,7 +843,7 @@ namespace DrateRix.Activities.TestsList
             _noteEditText = FindViewById<EditText>(Resource.Id.noteHint_act);
             _etDataTaratura = FindViewById<TextView>(Resource.Id.taraturaHint_act);
 
-            GeneralFunctions.OverrideFont(this, _areaUnitTableRow);
+            GeneralFunctions.OverrideFont(this, areaUnitTableRow);
 
             _btnNext = FindViewById<ImageButton>(Resource.Id.calendar_next_ibtn);
             _spCapacitaSpinta.SetOnClickListener(this);
@@ -1030,23 +1030,23 @@ namespace DrateRix.Activities.TestsList
         private void ShowCustomAlertDialog()
         {
             //Set prop and font
-            var _prov = Android.Graphics.Typeface.CreateFromAsset(Assets, "BebasKai-Regular.otf");
+            var typeface = Android.Graphics.Typeface.CreateFromAsset(Assets, "BebasKai-Regular.otf");
 
             //Inflate a view
             View customView = LayoutInflater.Inflate(Resource.Layout.DatePicker, null);
-            var builder = new Android.App.AlertDialog.Builder(this).Create();
+            var dialog = new Android.App.AlertDialog.Builder(this).Create();
 
-            builder.SetView(customView);
-            builder.SetCanceledOnTouchOutside(true);
+            dialog.SetView(customView);
+            dialog.SetCanceledOnTouchOutside(true);
 
             var selStdTv = customView.FindViewById<TextView>(Resource.Id.selstd_tv);
             selStdTv.Text = Resources.GetString(Resource.String.TESTOINS_SELECTDAY);
-            selStdTv.Typeface = _prov;
+            selStdTv.Typeface = typeface;
 
             var daySpinner = customView.FindViewById<Spinner>(Resource.Id.testins_day_spin);
             var monthSpinner = customView.FindViewById<Spinner>(Resource.Id.testins_month_spin);
             var yearSpinner = customView.FindViewById<Spinner>(Resource.Id.testins_year_spin);
-            selStdTv.Typeface = _prov;
+            selStdTv.Typeface = typeface;
 
             List<string> dayArray = new List<string>();
             List<string> monthArray = new List<string>();
@@ -1116,10 +1116,10 @@ namespace DrateRix.Activities.TestsList
             var sendBtn = customView.FindViewById<Button>(Resource.Id.send_button);
 
             var cancelBtn = customView.FindViewById<Button>(Resource.Id.cancel_button);
-            cancelBtn.Click += delegate { builder.Dismiss(); };
+            cancelBtn.Click += delegate { dialog.Dismiss(); };
             sendBtn.Click += delegate
             {
-                builder.Dismiss();
+                dialog.Dismiss();
                 // The text is joined in dd/MM/yyyy order, the same format as OnDateSet, and a date
                 // that exists (not 31/02) is also kept as the one to save.
                 _etDataTaratura.Text = daySpinner.SelectedItem + "/" + monthSpinner.SelectedItem + "/" + yearSpinner.SelectedItem;
@@ -1127,7 +1127,7 @@ namespace DrateRix.Activities.TestsList
                     _calibrationDate = picked;
             };
 
-            builder.Show();
+            dialog.Show();
         }
 
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
