@@ -336,11 +336,11 @@ namespace DrateRix.Activities.TestsList
 
                     InsertValuesToDb();
 
-                    var activity = new Intent(Application.Context, typeof(CptTestActivity));
-                    activity.PutExtra("intervallo", _intervalloAstaEditText.Text);
-                    activity.PutExtra("lunghezzaAsta", _lunghezzaAstaEditText.Text);
-                    activity.PutExtra("configId", _config);
-                    StartActivity(activity);
+                    var intent = new Intent(Application.Context, typeof(CptTestActivity));
+                    intent.PutExtra("intervallo", _intervalloAstaEditText.Text);
+                    intent.PutExtra("lunghezzaAsta", _lunghezzaAstaEditText.Text);
+                    intent.PutExtra("configId", _config);
+                    StartActivity(intent);
                 }
                 else
                 {
@@ -368,8 +368,8 @@ namespace DrateRix.Activities.TestsList
 
                     Preferences("2");
 
-                    var activity = new Intent(Application.Context, typeof(MainActivity));
-                    StartActivity(activity);
+                    var intent = new Intent(Application.Context, typeof(MainActivity));
+                    StartActivity(intent);
                 }
                 else
                 {
@@ -428,8 +428,8 @@ namespace DrateRix.Activities.TestsList
                 if (!_isEditableEvent)
                 {
                     UpdateValuesToDb();
-                    Intent activity = new Intent(Application.Context, typeof(MainActivity));
-                    StartActivity(activity);
+                    Intent intent = new Intent(Application.Context, typeof(MainActivity));
+                    StartActivity(intent);
                 }
                 else
                 {
@@ -439,11 +439,11 @@ namespace DrateRix.Activities.TestsList
                     {
                         case "CPT":
                             UpdateValuesToDb();
-                        Intent activity = new Intent(Application.Context, typeof(CptTestActivity));
-                            activity.PutExtra("intervallo", _intervalloAstaEditText.Text);
-                            activity.PutExtra("lunghezzaAsta", _lunghezzaAstaEditText.Text);
-                            activity.PutExtra("configId", _config);
-                            StartActivity(activity);
+                        Intent intent = new Intent(Application.Context, typeof(CptTestActivity));
+                            intent.PutExtra("intervallo", _intervalloAstaEditText.Text);
+                            intent.PutExtra("lunghezzaAsta", _lunghezzaAstaEditText.Text);
+                            intent.PutExtra("configId", _config);
+                            StartActivity(intent);
                             break; 
                     }
                 }
@@ -454,9 +454,9 @@ namespace DrateRix.Activities.TestsList
                 switch (_getTextType)
                 {
                     case "CPT":
-                        var activity = new Intent(Application.Context, typeof(CptTestViewActivity));
-                        activity.PutExtra("configId", _config);
-                        StartActivity(activity);
+                        var intent = new Intent(Application.Context, typeof(CptTestViewActivity));
+                        intent.PutExtra("configId", _config);
+                        StartActivity(intent);
                         break; 
                 }
             }
