@@ -89,7 +89,7 @@ namespace DrateRix.Activities.TestsList
         {
             base.OnCreate(savedInstanceState);
             // Drawing the system bar background is only available from API 21.
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
             }
