@@ -427,7 +427,7 @@ namespace DrateRix.Activities.TestsList
             // DatePickerDialog months are zero-based, so January, which is Month 1 in DateTime,
             // becomes 0.
             DatePickerDialog dialog = new DatePickerDialog(this, OnDateSet, today.Year, today.Month - 1, today.Day);
-            dialog.DatePicker.MinDate = (long)(today.Millisecond);
+            dialog.DatePicker.MinDate = today.Millisecond;
             dialog.Show();
 
         }
@@ -598,9 +598,7 @@ namespace DrateRix.Activities.TestsList
             {
                 // DateTime.Parse uses the current culture and throws on text it cannot read.
                 // Extras in dd/MM/yyyy form parse differently depending on the device locale.
-                DateTime inserisciDate = DateTime.Parse(testDate);
-
-                _calendarDate = inserisciDate.Date;
+                _calendarDate = DateTime.Parse(testDate).Date;
                 // The comparison is by calendar day only. For example, "testDate" of today at
                 // 23:59 still matches DateTime.Now.Date.
                 if (_calendarDate == DateTime.Now.Date)
