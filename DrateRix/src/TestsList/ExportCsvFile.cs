@@ -49,12 +49,12 @@ namespace DrateRix.Activities.TestsList
 
                         var allCPTElements = MainActivity.DaUtil.GetAllCPTElement(cPT.Id);
                         allCptLine.Add(new string[] { "Depth", "Rp", "Rp+Rl", "Rt" });
-                        foreach (var mce in allCPTElements)
+                        foreach (var cptElement in allCPTElements)
                         {
                             // ToString with the invariant culture already writes a dot decimal
                             // mark; the Replace keeps a comma out of the value in any case, since
                             // the separator may be a comma.
-                            allCptLine.Add(new string[] { mce.Lenght.ToString(CultureInfo.InvariantCulture).Replace(",", "."), $" {mce.Rp}", $" {mce.RpRi}", $" {mce.Rt}" });
+                            allCptLine.Add(new string[] { cptElement.Lenght.ToString(CultureInfo.InvariantCulture).Replace(",", "."), $" {cptElement.Rp}", $" {cptElement.RpRi}", $" {cptElement.Rt}" });
                         }
                     }
 
@@ -72,13 +72,13 @@ namespace DrateRix.Activities.TestsList
                 case "DP":
                     var alldptLine = new List<string[]>();
                     var dPS = MainActivity.DaUtil.GetDPByConfigurationId(config.Id);
-                    foreach (var docupenel in dPS)
+                    foreach (var dp in dPS)
                     {
                         index++;
                         // Dynamic probing titles each point with the configured regulation instead
                         // of a fixed test name.
-                        alldptLine.Add(new string[] { $" " + config.Regulation, $" {index} / {dPS.Count}", $"Lat: {docupenel.Latitude.ToString(CultureInfo.InvariantCulture).Replace(",", ".")}", $"Lon: {docupenel.Longitude.ToString(CultureInfo.InvariantCulture).Replace(",", ".")}" });
-                        var allDPElements = MainActivity.DaUtil.GetAllDPElement(docupenel.Id);
+                        alldptLine.Add(new string[] { $" " + config.Regulation, $" {index} / {dPS.Count}", $"Lat: {dp.Latitude.ToString(CultureInfo.InvariantCulture).Replace(",", ".")}", $"Lon: {dp.Longitude.ToString(CultureInfo.InvariantCulture).Replace(",", ".")}" });
+                        var allDPElements = MainActivity.DaUtil.GetAllDPElement(dp.Id);
                         alldptLine.Add(new string[] { "Depth", "No" });
                         foreach (var dpelement in allDPElements)
                         {
@@ -100,11 +100,11 @@ namespace DrateRix.Activities.TestsList
                         allTeLine.Add(new string[] { "TRINCEA ESPLORATIVA", $" {index} / {trincea.Count}", $"Lat: {trinceatrial.Latitude.ToString(CultureInfo.InvariantCulture).Replace(",", ".")}", $"Lon: {trinceatrial.Longitude.ToString(CultureInfo.InvariantCulture).Replace(",", ".")}" });
                         var allTeDataPoints = MainActivity.DaUtil.GetAllTrinceaElement(trinceatrial.Id);
                         allTeLine.Add(new string[] { "Depht (M)", "VST (kPa)", "Pocket Penetrometer (kPa)", "Soil Classiﬁcation", "Type of Sampling", "Note" });
-                        foreach (var trindPoints in allTeDataPoints)
+                        foreach (var trinceaElement in allTeDataPoints)
                         {
                             // Stratum, SampeComment and Note go out as stored; CreateCsv quotes a
                             // cell that holds the separator, so the later cells keep their column.
-                            allTeLine.Add(new string[] { trindPoints.Lenght.ToString(CultureInfo.InvariantCulture).Replace(",", "."), trindPoints.VaneShear.ToString(CultureInfo.InvariantCulture).Replace(",", "."), trindPoints.Pression.ToString(CultureInfo.InvariantCulture).Replace(",", "."), trindPoints.Stratum, trindPoints.SampeComment, trindPoints.Note });
+                            allTeLine.Add(new string[] { trinceaElement.Lenght.ToString(CultureInfo.InvariantCulture).Replace(",", "."), trinceaElement.VaneShear.ToString(CultureInfo.InvariantCulture).Replace(",", "."), trinceaElement.Pression.ToString(CultureInfo.InvariantCulture).Replace(",", "."), trinceaElement.Stratum, trinceaElement.SampeComment, trinceaElement.Note });
                         }
                     }
                     await Task.Delay(1000);
