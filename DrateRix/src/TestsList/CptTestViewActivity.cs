@@ -43,7 +43,7 @@ namespace DrateRix.Activities.TestsList
 		private int _elementPosition;
 		private int _configId;
 		private List<ICPTElement> _cptElements;
-		private List<ICPT> _cptId = new List<ICPT>();
+		private List<ICPT> _cpts = new List<ICPT>();
 		private IConfiguration _configurationItemLista;
 		private readonly ButtonVisibility _buttonVisibility = new ButtonVisibility();
 		#endregion
@@ -74,8 +74,8 @@ namespace DrateRix.Activities.TestsList
 
 			_backButton.Click += BackButtonOnClick;
 			_nextButton.Click += NextButtonOnClick;
-			// The button states are set only after the first load, because they need _cptId.Count.
-			_buttonVisibility.ButtonNextVisibility(_elementPosition, _cptId.Count, _nextButton);
+			// The button states are set only after the first load, because they need _cpts.Count.
+			_buttonVisibility.ButtonNextVisibility(_elementPosition, _cpts.Count, _nextButton);
 			_buttonVisibility.ButtonBackVisibility(_elementPosition, _backButton);
 		}
 		private async void OnClick(object sender, System.EventArgs eventArgs)
@@ -87,17 +87,17 @@ namespace DrateRix.Activities.TestsList
 			// The position is advanced first and then clamped to the count. A click past the last
 			// test leaves it at the last one, with no reload.
 			_elementPosition++;
-			if (_elementPosition <= _cptId.Count)
+			if (_elementPosition <= _cpts.Count)
 			{
 				PopolateCptView(_configId, _elementPosition);
 			}
 			else
 			{
-				_elementPosition = _cptId.Count;
+				_elementPosition = _cpts.Count;
 			}
 
-			_headerNumberValueTextView.Text = $"{_elementPosition}/{_cptId.Count}";
-			_buttonVisibility.ButtonNextVisibility(_elementPosition, _cptId.Count, _nextButton);
+			_headerNumberValueTextView.Text = $"{_elementPosition}/{_cpts.Count}";
+			_buttonVisibility.ButtonNextVisibility(_elementPosition, _cpts.Count, _nextButton);
 			_buttonVisibility.ButtonBackVisibility(_elementPosition, _backButton);
 		}
 		private void BackButtonOnClick(object sender, System.EventArgs eventArgs)
@@ -105,7 +105,7 @@ namespace DrateRix.Activities.TestsList
 			// The position is stepped back and then clamped to 1. Nothing is reloaded outside
 			// 1..Count.
 			_elementPosition--;
-			if ((_elementPosition >= 1) && (_elementPosition <= _cptId.Count))
+			if ((_elementPosition >= 1) && (_elementPosition <= _cpts.Count))
 			{
 				PopolateCptView(_configId, _elementPosition);
 			}
@@ -114,9 +114,9 @@ namespace DrateRix.Activities.TestsList
 				_elementPosition = 1;
 			}
 
-			_headerNumberValueTextView.Text = $"{_elementPosition}/{_cptId.Count}";
+			_headerNumberValueTextView.Text = $"{_elementPosition}/{_cpts.Count}";
 			_buttonVisibility.ButtonBackVisibility(_elementPosition, _backButton);
-			_buttonVisibility.ButtonNextVisibility(_elementPosition, _cptId.Count, _nextButton);
+			_buttonVisibility.ButtonNextVisibility(_elementPosition, _cpts.Count, _nextButton);
 		}
 		/// <summary>
 		/// Rebuilds every row list from the store for the test at 1-based "position". The
@@ -131,29 +131,29 @@ namespace DrateRix.Activities.TestsList
 			_rtList = new List<string>();
 			_visible = new List<bool>();
 			_cptElements = new List<ICPTElement>();
-			_cptId = new List<ICPT>();
+			_cpts = new List<ICPT>();
 
 			_configurationItemLista = DrateRix.MainActivity.DaUtil.GetConfigurationById(id);
 			var intervalToHide = _configurationItemLista.Lenght;
-			_cptId = DrateRix.MainActivity.DaUtil.GetCPTByConfigurationId(id);
+			_cpts = DrateRix.MainActivity.DaUtil.GetCPTByConfigurationId(id);
 			// A configuration with no runs leaves the page empty.
-			if (_cptId.Count == 0) return;
+			if (_cpts.Count == 0) return;
 
 			// Coordinates of exactly 0,0 count as not recorded. In that case the configuration's
 			// own coordinates are shown instead.
-			if (_cptId[position - 1].Latitude.Equals(0.0) && _cptId[position - 1].Longitude.Equals(0.0))
+			if (_cpts[position - 1].Latitude.Equals(0.0) && _cpts[position - 1].Longitude.Equals(0.0))
 			{
 				_headerPosition.Text = "LAT: " + _configurationItemLista.Latitude + "   " + "LONG: " + _configurationItemLista.Longitude;
 			}
 			else
 			{
-				_headerPosition.Text = "LAT: " + _cptId[position - 1].Latitude + "   " + "LONG: " + _cptId[position - 1].Longitude;
+				_headerPosition.Text = "LAT: " + _cpts[position - 1].Latitude + "   " + "LONG: " + _cpts[position - 1].Longitude;
 			}
 
 			// The readings are sorted deepest first. Because each row is then inserted at index 0,
 			// the lists end up shallowest first: 0.6, 0.4, 0.2 becomes 0.2, 0.4, 0.6.
-			_cptElements = (from t in DrateRix.MainActivity.DaUtil.getAllCPTElement(_cptId[position - 1].Id) orderby t.Lenght descending select t).ToList();
-			_headerNumberValueTextView.Text = $"{_elementPosition}/{_cptId.Count}";
+			_cptElements = (from t in DrateRix.MainActivity.DaUtil.getAllCPTElement(_cpts[position - 1].Id) orderby t.Lenght descending select t).ToList();
+			_headerNumberValueTextView.Text = $"{_elementPosition}/{_cpts.Count}";
 			foreach (var c in _cptElements)
 			{
 				// The interval, Rp, RpRi, Rt and visibility lists must keep the same index per

@@ -35,7 +35,7 @@ namespace DrateRix.Activities.TestsList
 		private readonly ButtonVisibility _buttonVisibility = new ButtonVisibility();
 		private IConfiguration _configurationItemLista;
 		private List<IDPElement> _dpElements;
-		private List<IDP> _dpId = new List<IDP>();
+		private List<IDP> _dps = new List<IDP>();
 		private int _elementPosition;
 		private int _configId;
 		protected override void OnCreate(Bundle savedInstanceState)
@@ -67,7 +67,7 @@ namespace DrateRix.Activities.TestsList
 			_nextButton.Click += NextButtonOnClick;
 			_buttonVisibility.ButtonBackVisibility(_elementPosition, _backButton);
 			// The count used here comes from the list loaded by PopolateDpView above.
-			_buttonVisibility.ButtonNextVisibility(_elementPosition, _dpId.Count, _nextButton);
+			_buttonVisibility.ButtonNextVisibility(_elementPosition, _dps.Count, _nextButton);
 		}
 		private async void OnClick(object sender, System.EventArgs eventArgs)
 		{
@@ -78,17 +78,17 @@ namespace DrateRix.Activities.TestsList
 			// The position is increased and then clamped to the test count. Clicking past the end
 			// keeps the last test without reloading it.
 			_elementPosition++;
-			if (_elementPosition <= _dpId.Count)
+			if (_elementPosition <= _dps.Count)
 			{
 				PopolateDpView(_configId, _elementPosition);
 			}
 			else
 			{
-				_elementPosition = _dpId.Count;
+				_elementPosition = _dps.Count;
 			}
 
-			_headerNumberValueTextView.Text = _elementPosition + "/" + _dpId.Count;
-			_buttonVisibility.ButtonNextVisibility(_elementPosition, _dpId.Count, _nextButton);
+			_headerNumberValueTextView.Text = _elementPosition + "/" + _dps.Count;
+			_buttonVisibility.ButtonNextVisibility(_elementPosition, _dps.Count, _nextButton);
 			_buttonVisibility.ButtonBackVisibility(_elementPosition, _backButton);
 		}
 		private void BackButtonOnClick(object sender, System.EventArgs eventArgs)
@@ -96,7 +96,7 @@ namespace DrateRix.Activities.TestsList
 			// The position is decreased and then clamped to 1. The view is reloaded only while the
 			// position stays in 1..Count.
 			_elementPosition--;
-			if ((_elementPosition >= 1) && (_elementPosition <= _dpId.Count))
+			if ((_elementPosition >= 1) && (_elementPosition <= _dps.Count))
 			{
 				PopolateDpView(_configId, _elementPosition);
 			}
@@ -105,9 +105,9 @@ namespace DrateRix.Activities.TestsList
 				_elementPosition = 1;
 			}
 
-			_headerNumberValueTextView.Text = $"{_elementPosition}/{_dpId.Count}";
+			_headerNumberValueTextView.Text = $"{_elementPosition}/{_dps.Count}";
 			_buttonVisibility.ButtonBackVisibility(_elementPosition, _backButton);
-			_buttonVisibility.ButtonNextVisibility(_elementPosition, _dpId.Count, _nextButton);
+			_buttonVisibility.ButtonNextVisibility(_elementPosition, _dps.Count, _nextButton);
 		}
 		/// <summary>
 		/// Reloads the configuration, its tests and the readings of the test at 1-based "position",
@@ -119,26 +119,26 @@ namespace DrateRix.Activities.TestsList
 			_rpList = new List<string>();
 			_visible = new List<bool>();
 			_dpElements = new List<IDPElement>();
-			_dpId = new List<IDP>();
+			_dps = new List<IDP>();
 
 			_configurationItemLista = DrateRix.MainActivity.DaUtil.GetConfigurationById(id);
 			var intervalToHide = _configurationItemLista.Lenght;
-			_dpId = DrateRix.MainActivity.DaUtil.GetDPByConfigurationId(id);
+			_dps = DrateRix.MainActivity.DaUtil.GetDPByConfigurationId(id);
 			// A configuration with no runs leaves the page empty.
-			if (_dpId.Count == 0) return;
+			if (_dps.Count == 0) return;
 			// The readings are sorted deepest first, and each is inserted at index 0, so the final
 			// lists run shallowest first.
-			_dpElements = (from t in DrateRix.MainActivity.DaUtil.getAllDPElement(_dpId[position - 1].Id) orderby t.Lenght descending select t).ToList();
-			_headerNumberValueTextView.Text = $"{_elementPosition}/{_dpId.Count}";
+			_dpElements = (from t in DrateRix.MainActivity.DaUtil.getAllDPElement(_dps[position - 1].Id) orderby t.Lenght descending select t).ToList();
+			_headerNumberValueTextView.Text = $"{_elementPosition}/{_dps.Count}";
 			// A test stored at 0,0 is treated as having no position of its own, so the
 			// configuration's coordinates are shown.
-			if ((_dpId[position - 1].Latitude.Equals(0.0)) && (_dpId[position - 1].Longitude.Equals(0.0)))
+			if ((_dps[position - 1].Latitude.Equals(0.0)) && (_dps[position - 1].Longitude.Equals(0.0)))
 			{
 				_headerPosition.Text = "LAT: " + _configurationItemLista.Latitude + "   " + "LONG: " + _configurationItemLista.Longitude;
 			}
 			else
 			{
-				_headerPosition.Text = "LAT: " + _dpId[position - 1].Latitude + "   " + "LONG: " + _dpId[position - 1].Longitude;
+				_headerPosition.Text = "LAT: " + _dps[position - 1].Latitude + "   " + "LONG: " + _dps[position - 1].Longitude;
 			}
 			foreach (var c in _dpElements)
 			{
