@@ -116,7 +116,7 @@ namespace DrateRix.Activities.TestsList
 
 		private void InizializeLocation()
 		{
-			_locMgr = GetSystemService("location") as LocationManager;
+			_locMgr = GetSystemService(LocationService) as LocationManager;
 			_locationListener = new LocationListener(this);
 			var criteriaForLocationService = new Criteria() { Accuracy =  Accuracy.Fine, PowerRequirement = Power.Medium };
 
@@ -249,15 +249,15 @@ namespace DrateRix.Activities.TestsList
 							// case the latest configuration is the one closed.
 							if(_configId==0)
 							{
-								var configId = MainActivity.DaUtil.GetLastConfiguration();
-								configId.Close = true;
-								MainActivity.DaUtil.UpdateConfiguration(configId);
+								var configuration = MainActivity.DaUtil.GetLastConfiguration();
+								configuration.Close = true;
+								MainActivity.DaUtil.UpdateConfiguration(configuration);
 							}
 							else
 							{
-								var configId = MainActivity.DaUtil.GetConfigurationById(_configId);
-								configId.Close = true;
-								MainActivity.DaUtil.UpdateConfiguration(configId);
+								var configuration = MainActivity.DaUtil.GetConfigurationById(_configId);
+								configuration.Close = true;
+								MainActivity.DaUtil.UpdateConfiguration(configuration);
 							}
 							var intent = new Intent(Android.App.Application.Context, typeof(MainActivity));
 							// The start page is stored before returning, so MainActivity can pick
