@@ -82,8 +82,6 @@ namespace DrateRix.Activities.Repositories
                 MassaInterna = "1.5"
             });
 
-            // This name starts with a space, unlike its siblings. Any exact string match or sort
-            // on Macchina will treat it as a different value.
             macchineList.Add(new MacchineCpt
             {
                 Macchina = "TG 63-150 STAT. DYN.",
