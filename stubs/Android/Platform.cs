@@ -213,12 +213,6 @@ namespace Android.Graphics
 
         public static Color Red => new Color(unchecked((int)0xFFFF0000));
 
-        public static Color ParseColor(string colorString)
-        {
-            uint value = Convert.ToUInt32(colorString.TrimStart('#'), 16);
-            return new Color(unchecked((int)(colorString.Length == 7 ? value | 0xFF000000 : value)));
-        }
-
         public static implicit operator int(Color color) => color._argb;
     }
 }
@@ -245,18 +239,6 @@ namespace Android.Content.Res
     public class Resources : Java.Lang.Object
     {
         public string GetString(int id) => Host.Device.Current.GetString(id);
-    }
-
-    public class ColorStateList : Java.Lang.Object
-    {
-        private readonly int[][] _states;
-        private readonly int[] _colors;
-
-        public ColorStateList(int[][] states, int[] colors)
-        {
-            _states = states;
-            _colors = colors;
-        }
     }
 }
 

@@ -4,8 +4,6 @@ using System.Linq;
 using Ixneno.Common;
 using Android.App;
 using Android.Content;
-using Android.Content.Res;
-using Android.Graphics;
 using Android.OS;
 using Android.Support.Design.Widget;
 using Android.Support.V4.App;
@@ -50,8 +48,6 @@ namespace DrateRix.Activities.MainActivity.FragmentCalendar
             // The selected day starts as today at midnight, the same form the cell-click handler
             // compares against.
             _selectedDate = DateTime.Now.Date;
-            // Black for every state: the single empty state array matches any state.
-            var colors = new ColorStateList(new int[][]{new int[]{},}, new[] { (int)Color.ParseColor("#000000") });
 
             _testList = new List<IConfiguration>();
             _eventListView = view.FindViewById<ListView>(Resource.Id.calendar_events_list);
