@@ -488,17 +488,17 @@ namespace DrateRix.Activities.TestsList
 			// inflate the layout
 			var font = Typeface.CreateFromAsset(Assets, "BebasKai-Regular.otf");
 
-			View c = LayoutInflater.Inflate(Resource.Layout.testnote_menu, null);
+			View view = LayoutInflater.Inflate(Resource.Layout.testnote_menu, null);
 
-			AlertDialog builder = new AlertDialog.Builder(this).Create();
-			builder.SetView(c);
-			builder.SetCanceledOnTouchOutside(false);
+			AlertDialog dialog = new AlertDialog.Builder(this).Create();
+			dialog.SetView(view);
+			dialog.SetCanceledOnTouchOutside(false);
 
 
-			TextView noteTitle = c.FindViewById<TextView>(Resource.Id.customAlertTitle);
-			TextView note = c.FindViewById<TextView>(Resource.Id.customAlertDesc);
-			EditText txtLat = c.FindViewById<EditText>(Resource.Id.txtLat);
-			EditText txtLong = c.FindViewById<EditText>(Resource.Id.txtLong);
+			TextView noteTitle = view.FindViewById<TextView>(Resource.Id.customAlertTitle);
+			TextView note = view.FindViewById<TextView>(Resource.Id.customAlertDesc);
+			EditText txtLat = view.FindViewById<EditText>(Resource.Id.txtLat);
+			EditText txtLong = view.FindViewById<EditText>(Resource.Id.txtLong);
 
 			noteTitle.Typeface = font;
 			note.Typeface = font;
@@ -509,9 +509,9 @@ namespace DrateRix.Activities.TestsList
 			txtLat.Text = _lat.ToString(CultureInfo.InvariantCulture);
 			txtLong.Text = _longt.ToString(CultureInfo.InvariantCulture);
 
-			Button positiveButton = c.FindViewById<Button>(Resource.Id.positiveButton);
+			Button positiveButton = view.FindViewById<Button>(Resource.Id.positiveButton);
 			positiveButton.Click += (a, b) => {
-							builder.Dismiss();
+							dialog.Dismiss();
 							double lat = GeneralFunctions.StringToDouble(txtLat.Text);
 							double longt = GeneralFunctions.StringToDouble(txtLong.Text);
 
@@ -523,13 +523,13 @@ namespace DrateRix.Activities.TestsList
 							MainActivity.DaUtil.UpdateCpt(new CPT { ConfigurationId = configId, Id = cptId, Latitude = lat, Longitude = longt });
 						};
 
-			Button negativeButton = c.FindViewById<Button>(Resource.Id.negativeButton);
+			Button negativeButton = view.FindViewById<Button>(Resource.Id.negativeButton);
 			negativeButton.Click += (a, b) => {
 
-							builder.Dismiss();
+							dialog.Dismiss();
 						};
 
-			builder.Show();
+			dialog.Show();
 		}
 
 		#endregion
